@@ -76,7 +76,7 @@ public class GameOver : MonoBehaviour
         {
             DB.Instance.localGO = true;
         }
-        else if ((GameController.Instance.gameType == GameController.GameType.PVC))
+        else if ((GameController.Instance.gameType == GameController.GameType.VSCOMPUTER))
         {
             DB.Instance.computerGO = true;
         }
@@ -130,7 +130,7 @@ public class GameOver : MonoBehaviour
             }
             DB.Instance.SaveData();
         }
-        else if (GameController.Instance.gameType == GameController.GameType.PVC)
+        else if (GameController.Instance.gameType == GameController.GameType.VSCOMPUTER)
         {
             if (GameController.Instance.playerCount == GameController.PlayerCount.TWOPLAYERS)
             {

@@ -321,7 +321,7 @@ public class Pointer : MonoBehaviour
 		switch (GameController.Instance.playerTurn)
 		{
 		case GameController.Turn.PLAYER1:
-			if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER || GameController.Instance.gameType == GameController.GameType.SINGLEPLAYER)
+			if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER || GameController.Instance.gameType == GameController.GameType.VSCOMPUTER)
 			{
 				GameController.Instance.PlayerDices[0].transform.GetChild(1).gameObject.SetActive(true);
 				GameController.Instance.Dice[0].GetComponent<Button>().interactable = true;

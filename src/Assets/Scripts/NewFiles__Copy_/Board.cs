@@ -11,6 +11,7 @@ public class Board : MonoBehaviour
     public int diceNumber;
     public int pointerId;
     public int pointerToMove;
+    public enum GameEvents { PASSSTURN = 3 }
     public static Board Instance
     {
         get

@@ -145,7 +145,7 @@ public class MyPlayer : MonoBehaviour                                     //Each
         bool ptrMoved = false;
         for (int i = 0; i < pointers.Length; i++)
         {
-            if (pointers[i].pointerState == GameController.PointerState.HOME)
+            if (pointers[i].pointerState == GameController.PointerState.OUTSIDE)
             {
                 pointers[i].MovePointer();
                 ptrMoved = true;

@@ -105,7 +105,7 @@ public class PlayerMatch : MonoBehaviour {
             Lobby.Instance.myGameClient.CurrentRoom.IsVisible = false;              //Room is made invisible to other players
             Lobby.Instance.AbandonGameMsg();                                        //Destroy the lobby
         }
-        if (DB.Instance.gamesType==(int)GameController.GameType.ONLINE)
+        if (DB.Instance.gamesType==(int)GameController.GameType.PVP)
         {
             MenuController.Instance.startButtonOnline.GetComponent<Button>().interactable = true;
         }

@@ -58,6 +58,10 @@ public class GameController : MonoBehaviour
         Destination
     }
 
+    public enum Point { INSIDEZERO }
+
+    public enum Player { PLAYER1, PLAYER2, PLAYER3, PLAYER4 }
+
     public enum GameState
     {
         NONE, DICEROLL, POINTERMOVE

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Builds the GamePlay scene in code.
+public static class GamePlayScene
+{
+    public static void Build()
+    {
+    }
+}
