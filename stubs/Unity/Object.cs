@@ -1,0 +1,235 @@
+// Stand-in for Unity's engine core (UnityEngine): Object, GameObject, Component, Behaviour, MonoBehaviour.
+// Objects live in Engine's lists; a destroyed object compares equal to null as Unity's Object does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        internal bool destroyed;
+        string ownName;
+
+        public virtual string name { get { return ownName; } set { ownName = value; } }
+
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+        public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+        public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
+        public override int GetHashCode() { return base.GetHashCode(); }
+        public override string ToString() { return name; }
+
+        public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
+        public static void DontDestroyOnLoad(Object obj)
+        {
+            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keep = true;
+        }
+
+        public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            T copy = Instantiate(original);
+            ((copy as GameObject) ?? (copy as Component).gameObject).transform.SetParent(parent, false);
+            return copy;
+        }
+
+        public static Object[] FindObjectsOfType(Type type) { return Engine.Live(type).ToArray(); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Live(typeof(T)).Cast<T>().ToArray(); }
+        public static T FindObjectOfType<T>() where T : Object { return Engine.Live(typeof(T)).Cast<T>().FirstOrDefault(); }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool active = true, keep, isTemplate;
+        internal Func<GameObject> prefab;
+        readonly RectTransform rect;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name)
+        {
+            this.name = name;
+            rect = new RectTransform();
+            rect.go = this;
+            components.Add(rect);
+            Engine.objects.Add(this);
+        }
+
+        public Transform transform { get { return rect; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string t) { return tag == t; }
+        public bool activeSelf { get { return active; } }
+        public bool activeInHierarchy { get { return active && !isTemplate && (rect.parent == null || rect.parent.gameObject.activeInHierarchy); } }
+
+        public void SetActive(bool value)
+        {
+            if (value == active) return;
+            bool was = activeInHierarchy;
+            active = value;
+            if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.go = this;
+            components.Add(c);
+            Engine.Added(c);
+            return c;
+        }
+
+        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => (c as Object) != null); }
+        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c != null); }
+        public T[] GetComponents<T>() { return components.OfType<T>().Where(c => (c as Object) != null).ToArray(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var found = new List<T>();
+            Collect(this, includeInactive, found);
+            return found.ToArray();
+        }
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+        {
+            if (!includeInactive && !go.activeInHierarchy) return;
+            found.AddRange(go.GetComponents<T>());
+            foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, found);
+        }
+
+        public static GameObject Find(string name)
+        {
+            return Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Engine.objects.Where(o => !o.destroyed && o.tag == tag && o.activeInHierarchy).ToArray();
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go.transform; } }
+        public override string name { get { return go.name; } set { go.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public bool CompareTag(string t) { return go.tag == t; }
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool on = true, awoken, started, pending;
+        public bool enabled
+        {
+            get { return on; }
+            set
+            {
+                if (value == on) return;
+                on = value;
+                if (awoken && go.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+        public bool isActiveAndEnabled { get { return on && go.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal readonly List<Coroutine> routines = new List<Coroutine>();
+        internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            var c = new Coroutine(this, routine);
+            routines.Add(c);
+            c.Step();
+            return c;
+        }
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
+        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopCoroutine(IEnumerator routine) { routines.Where(c => c.Runs(routine)).ToList().ForEach(c => c.done = true); }
+        public void StopCoroutine(string methodName) { routines.Where(c => c.method == methodName).ToList().ForEach(c => c.done = true); }
+        public void StopAllCoroutines() { routines.ForEach(c => c.done = true); }
+
+        public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
+        public void CancelInvoke() { invokes.Clear(); }
+        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
+        public bool IsInvoking(string methodName) { return invokes.Any(i => i.Key == methodName); }
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    // A running coroutine: a stack of enumerators, resumed by the frame loop once what it waits on is over.
+    public sealed class Coroutine : YieldInstruction
+    {
+        readonly MonoBehaviour owner;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly string method;
+        internal bool done;
+        float until;
+        object waiting;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            this.owner = owner;
+            method = routine?.GetType().Name.Split('>')[0].TrimStart('<');
+            if (routine == null) done = true; else stack.Push(routine);
+        }
+
+        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
+
+        internal bool Ready()
+        {
+            if (Time.time < until) return false;
+            if (waiting is Coroutine c) return c.done;
+            if (waiting is WWW w) return w.isDone;
+            return true;
+        }
+
+        internal void Step()
+        {
+            while (!done)
+            {
+                IEnumerator top = stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Engine.Exception(e); done = true; return; }
+                if (!more)
+                {
+                    stack.Pop();
+                    if (stack.Count == 0) done = true;
+                    continue;
+                }
+                object y = top.Current;
+                waiting = y;
+                until = 0;
+                if (y is IEnumerator nested) { stack.Push(nested); continue; }
+                if (y is WaitForSeconds s) until = Time.time + s.seconds;
+                return;
+            }
+        }
+    }
+}
