@@ -135,7 +135,7 @@ public class MyPlayer : MonoBehaviour                                     //Each
         if (!ptrMoved)
         {
             GameController.Instance.gameState = GameController.GameState.DICEROLL;            //Change the gameState
-            GameController.Instance.ChangeTurn();                                             //Changes the turn
+            ChangeTurn();                                                                     //Changes the turn
             
         }
     }
