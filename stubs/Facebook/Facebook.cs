@@ -1,8 +1,10 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service on this machine. The signed-in user is a
 // stand-in profile: name from STANDIN_FB_NAME, id derived from the device, a blank picture. Shares, app requests
-// and score posts are printed, as the Facebook dialogs would show them.
+// and score posts are printed, as the Facebook dialogs would show them. As the SDK does, the login is kept on the
+// device (in Application.persistentDataPath) and found again by FB.Init at the next start.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -27,7 +29,6 @@ namespace Facebook.Unity
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
         public string UserId { get; internal set; }
-        public string TokenString { get; internal set; }
     }
 
     class Result : ILoginResult, IGraphResult, IShareResult, IAppRequestResult
@@ -49,12 +50,15 @@ namespace Facebook.Unity
         public static bool nextLoginCancelled;
 
         static int posts;
-        public static bool IsInitialized { get; private set; }
-        public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+        static string initializedIn;
+        static string TokenFile => Path.Combine(Application.persistentDataPath, "facebook-login");
+        public static bool IsInitialized => initializedIn == Application.persistentDataPath;
+        public static bool IsLoggedIn => IsInitialized && AccessToken.CurrentAccessToken != null;
 
         public static void Init(InitDelegate onInitComplete = null)
         {
-            IsInitialized = true;
+            initializedIn = Application.persistentDataPath;
+            AccessToken.CurrentAccessToken = File.Exists(TokenFile) ? new AccessToken { UserId = File.ReadAllText(TokenFile) } : null;
             onInitComplete?.Invoke();
         }
 
@@ -69,8 +73,9 @@ namespace Facebook.Unity
                 ulong hash = 14695981039346656037;
                 foreach (char c in SystemInfo.deviceUniqueIdentifier) hash = (hash ^ c) * 1099511628211;
                 AccessToken.CurrentAccessToken = result.AccessToken =
-                    new AccessToken { UserId = "10" + (hash % 10000000000000).ToString("D13"), TokenString = Guid.NewGuid().ToString("N") };
+                    new AccessToken { UserId = "10" + (hash % 10000000000000).ToString("D13") };
                 result.ResultDictionary["user_id"] = result.AccessToken.UserId;
+                File.WriteAllText(TokenFile, result.AccessToken.UserId);
             }
             callback?.Invoke(result);
         }
@@ -78,13 +83,14 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
+            File.Delete(TokenFile);
         }
 
         // Graph API: "/me?fields=id,name", "/me/picture", POST "/me/scores" with a score
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData = null)
         {
             var result = new Result();
-            var user = AccessToken.CurrentAccessToken;
+            var user = IsLoggedIn ? AccessToken.CurrentAccessToken : null;
             string path = query.Split('?')[0];
             if (user == null)
                 result.Error = "An active access token must be used to query information about the current user.";
