@@ -138,6 +138,7 @@ public class DB : MonoBehaviour
             form.AddField("fbName", playerNameOnline);
             form.AddField("fbCoins", coins);
             form.AddField("fbLevel", LevelCount);
+            form.AddField("fbLogin", "1");
         }
         else
         {
