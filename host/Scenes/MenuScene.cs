@@ -1,9 +1,267 @@
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
-// Builds the Menu scene in code.
+// Builds the Menu scene in code: the menu with its coins, name, level and avatar, the four game-selection panels,
+// the match panel, Settings, Profile, Help and the store, every field the scripts read set and every button wired.
 public static class MenuScene
 {
     public static void Build()
     {
+        var mc = Ui.Obj("MenuController").AddComponent<MenuController>();
+        var fb = Ui.Obj("FBscript").AddComponent<FBscript>();
+        var canvas = Ui.Obj("Canvas");
+        Ui.Obj("CanvasTop");
+        mc.profImage = new Sprite[8];
+        for (int i = 0; i < 8; i++) mc.profImage[i] = Sp("Avatar" + i);
+
+        // The main menu
+        var menu = Ui.Obj("Menu", canvas).AddComponent<Menu>();
+        var gm = Ui.Obj("GM", canvas).AddComponent<GM>();
+        menu.coinsText = gm.coinsMenu = mc.CoinCountMenu = Ui.Text("MenuCoins", canvas);
+        menu.playerName = mc.PlayerNameMenu = Ui.Text("MenuName", canvas);
+        mc.profImgmenu = Ui.Image("MenuAvatar", canvas);
+        menu.Leveltext = Ui.Text("MenuLevel", canvas);
+        menu.progressfillbar = Ui.Image("MenuProgress", canvas);
+        Ui.Button("ComputerButton", canvas, () => menu.OnGameSelectionBtn(0), "VS Computer");
+        Ui.Button("LocalButton", canvas, () => menu.OnGameSelectionBtn(1), "Local");
+        Ui.Button("OnlineButton", canvas, () => menu.OnGameSelectionBtn(2), "Online");
+        Ui.Button("FriendsButton", canvas, () => menu.OnGameSelectionBtn(3), "Play with friends");
+        Ui.Button("ProfileButton", canvas, menu.OnProfile, "Profile");
+        Ui.Button("SettingsButton", canvas, menu.OnSettings, "Settings");
+        Ui.Button("StoreButton", canvas, menu.OnStore, "Store");
+        Ui.Button("HelpButton", canvas, mc.OnHelp, "Help");
+        mc.startButton = Ui.Button("MenuStart", canvas, () => menu.OnGameSelectionBtn(0), "Play").gameObject;
+
+        var match = Ui.Obj("PlayerMatch", canvas, false);
+        menu.playersPanel = new[] { Computer(canvas), Local(canvas), Online(canvas, mc, match), Friends(canvas, mc, match) };
+        Match(match, mc);
+
+        // Store: the Prefabs/Store prefab placed in the scene
+        var store = Object.Instantiate(Resources.Load("Prefabs/Store") as GameObject);
+        store.transform.SetParent(canvas.transform, false);
+        store.SetActive(false);
+        mc.StorePanel = store;
+        mc.CoinCountStore = Child(store, "StoreCoins")?.GetComponent<Text>() ?? Ui.Text("StoreCoins", store);
+        mc.NoAdsStore = Child(store, "NoAds") ?? Ui.Obj("NoAds", store);
+
+        gm.settingsPanel = menu.SettingsPanel = Settings(canvas, mc);
+        menu.ProfilePanel = Profile(canvas, mc);
+        mc.tutorialPanel = Help(canvas);
+        mc.FbWait = Ui.Obj("FbWait", canvas, false);
+        Ui.Text("FbWaitText", mc.FbWait, "Connecting to Facebook...");
+        mc.friendsWaiting = Ui.Obj("FriendsWaiting", canvas, false);
+        Ui.Text("FriendsWaitingText", mc.friendsWaiting, "Joining the room...");
+    }
+
+    static GameObject Computer(GameObject canvas)
+    {
+        var go = Ui.Obj("ComputerSelection", canvas, false);
+        var p = go.AddComponent<ComputerSelection>();
+        Ui.Text("ComputerTitle", go, "VS Computer");
+        p.toggle1 = Ui.Toggle("Computer2P", go, false, p.OnP2);
+        p.toggle2 = Ui.Toggle("Computer4P", go, false, p.OnP4);
+        Group(go, p.toggle1, p.toggle2);
+        p.colorToggle1 = Ui.Toggle("ComputerColor1", go, false, p.OnColor1);
+        p.colorToggle2 = Ui.Toggle("ComputerColor2", go, false, p.OnColor2);
+        p.colorToggle3 = Ui.Toggle("ComputerColor3", go, false, p.OnColor3);
+        p.colorToggle4 = Ui.Toggle("ComputerColor4", go, false, p.OnColor4);
+        Group(go, p.colorToggle1, p.colorToggle2, p.colorToggle3, p.colorToggle4);
+        p.classicToggle = Ui.Toggle("ComputerClassic", go, false, p.OnClassicMode);
+        p.QuickTogle = Ui.Toggle("ComputerQuick", go, false, p.OnQuickMode);
+        Group(go, p.classicToggle, p.QuickTogle);
+        Ui.Button("ComputerPlay", go, p.OnPlay, "Play");
+        Ui.Button("ComputerStore", go, p.OnStore, "Store");
+        Ui.Button("ComputerBack", go, p.OnBack, "Back");
+        return go;
+    }
+
+    static GameObject Local(GameObject canvas)
+    {
+        var go = Ui.Obj("LocalSelection", canvas, false);
+        var p = go.AddComponent<LocalSelection>();
+        Ui.Text("LocalTitle", go, "Local Multiplayer");
+        p.toggle1 = Ui.Toggle("Local2P", go, false, p.OnP2);
+        p.toggle2 = Ui.Toggle("Local4P", go, false, p.OnP4);
+        Group(go, p.toggle1, p.toggle2);
+        p.toggleClassic = Ui.Toggle("LocalClassic", go, false, p.OnClassicMode);
+        p.toggleQuick = Ui.Toggle("LocalQuick", go, false, p.OnQuickMode);
+        Group(go, p.toggleClassic, p.toggleQuick);
+        p.playerRotateAnim = Ui.Obj("LocalPlayers", go);
+        p.playerRotateAnim.AddComponent<Animator>();
+        p.playerName = new InputField[4];
+        for (int i = 0; i < 4; i++) p.playerName[i] = Ui.Input("LocalName" + (i + 1), p.playerRotateAnim);
+        p.playerName1 = p.playerName[0]; p.playerName2 = p.playerName[1];
+        p.playerName3 = p.playerName[2]; p.playerName4 = p.playerName[3];
+        p.playerNameDefault = new[] { "Player1", "Player2", "Player3", "Player4" };
+        Ui.Button("LocalRotate", go, p.OnRotatePlayerSelection, "Rotate");
+        Ui.Button("LocalPlay", go, p.OnPlay, "Play");
+        Ui.Button("LocalBack", go, p.OnBack, "Back");
+        return go;
+    }
+
+    static GameObject Online(GameObject canvas, MenuController mc, GameObject match)
+    {
+        var go = Ui.Obj("PlayerSelection", canvas, false);
+        var p = go.AddComponent<PlayerSelection>();
+        Ui.Text("OnlineTitle", go, "Online");
+        p.toggle1 = Ui.Toggle("Online2P", go, false, p.OnP2);
+        p.toggle2 = Ui.Toggle("Online4P", go, false, p.OnP4);
+        Group(go, p.toggle1, p.toggle2);
+        p.toggleClassic = Ui.Toggle("OnlineClassic", go, false, p.OnClassicMode);
+        p.toggleQuick = Ui.Toggle("OnlineQuick", go, false, p.OnQuickMode);
+        Group(go, p.toggleClassic, p.toggleQuick);
+        p.coinsText = Ui.Text("OnlineCoins", go);
+        p.entryText = Ui.Text("OnlineEntry", go);
+        p.winText = Ui.Text("OnlineWin", go);
+        Ui.Button("OnlineSub", go, p.OnSubButton, "-");
+        Ui.Button("OnlineAdd", go, p.OnAddButton, "+");
+        p.startButton = mc.startButtonOnline = Ui.Button("OnlinePlay", go, p.OnPlay, "Start").gameObject;
+        Ui.Button("OnlineBack", go, p.OnBack, "Back");
+        p.matchPanel = match;
+        return go;
+    }
+
+    static GameObject Friends(GameObject canvas, MenuController mc, GameObject match)
+    {
+        var go = Ui.Obj("PlayWithFriendsPanel", canvas, false);
+        var p = go.AddComponent<PlayWithFriendsPanel>();
+        Ui.Text("FriendsTitle", go, "Play with friends");
+        p.coinsText = Ui.Text("FriendsCoins", go);
+        p.toggleCreate = Ui.Toggle("FriendsCreateTab", go, false, p.OnCreateToggle);
+        p.toggleJoin = Ui.Toggle("FriendsJoinTab", go, false, p.OnjoinToggle);
+        Group(go, p.toggleCreate, p.toggleJoin);
+        var create = Ui.Obj("FriendsCreatePage", go);
+        var join = Ui.Obj("FriendsJoinPage", go, false);
+        p.tabs = new[] { create, join };
+        p.toggle2P = Ui.Toggle("Friends2P", create, false, p.OnP2);
+        p.toggle4P = Ui.Toggle("Friends4P", create, false, p.OnP4);
+        Group(create, p.toggle2P, p.toggle4P);
+        p.toggleClassic = Ui.Toggle("FriendsClassic", create, false, p.OnClassicMode);
+        p.toggleQuick = Ui.Toggle("FriendsQuick", create, false, p.OnQuickMode);
+        Group(create, p.toggleClassic, p.toggleQuick);
+        p.entryText = Ui.Text("FriendsEntry", create);
+        p.winText = Ui.Text("FriendsWin", create);
+        Ui.Button("FriendsSub", create, p.OnSubButton, "-");
+        Ui.Button("FriendsAdd", create, p.OnAddButton, "+");
+        p.startButton = Ui.Button("FriendsCreate", create, p.OnCreate, "Create").gameObject;
+        p.ipf = Ui.Input("FriendsCode", join);
+        for (int n = 0; n < 10; n++) { int k = n; Ui.Button("Num" + n, join, () => p.OnNumbers(k), n.ToString()); }
+        Ui.Button("FriendsClear", join, p.OnClear, "Clear");
+        Ui.Button("FriendsDelete", join, p.OnCancel, "Delete");
+        Ui.Button("FriendsJoin", join, p.OnJoin, "Join");
+        Ui.Button("FriendsBack", go, p.OnBack, "Back");
+        p.matchPanel = match;
+        return go;
+    }
+
+    static void Match(GameObject go, MenuController mc)
+    {
+        var p = go.AddComponent<PlayerMatch>();
+        p.players = new GameObject[4];
+        var names = new Text[4];
+        for (int i = 0; i < 4; i++)
+        {
+            p.players[i] = Ui.Obj("MatchPlayer" + (i + 1), go);
+            Ui.Image("MatchAvatar" + (i + 1), p.players[i]);
+            names[i] = Ui.Text("MatchName" + (i + 1), p.players[i], i == 0 ? "" : "Waiting...");
+        }
+        p.player1Image = p.players[0].transform.GetChild(0).GetComponent<Image>();
+        p.player1Text = p.myname = names[0];
+        p.player2Image = p.players[2].transform.GetChild(0).GetComponent<Image>();
+        p.player2Text = names[2];
+        mc.playerNamesOnline = new[] { names[2], names[1], names[3] };    // the opponent of two players sits across
+        p.timerObj = Ui.Obj("MatchTimer", go);
+        p.timerText = Ui.Text("MatchTimerText", p.timerObj);
+        p.codeShare = Ui.Button("MatchCode", go, p.ShareContent, "").gameObject;
+        p.joinText = Ui.Text("MatchJoinText", go, "Share this code with your friends").gameObject;
+        p.startButton = Ui.Button("MatchStart", go, p.OnStart, "Start").gameObject;
+        mc.backWaitingPanel = Ui.Button("MatchBack", go, p.OnExit, "Back").gameObject;
+    }
+
+    static GameObject Settings(GameObject canvas, MenuController mc)
+    {
+        var go = Ui.Obj("Settings", canvas, false);
+        var p = go.AddComponent<Settings>();
+        Ui.Text("SettingsTitle", go, "Settings");
+        p.SoundImages = new[] { Sp("SoundOn"), Sp("SoundOff") };
+        p.MusicImages = new[] { Sp("MusicOn"), Sp("MusicOff") };
+        p.SoundIcon = Ui.Image("SoundIcon", Ui.Button("SoundButton", go, p.OnSound, "Sound").gameObject);
+        p.MusicIcon = Ui.Image("MusicIcon", Ui.Button("MusicButton", go, p.OnMusic, "Music").gameObject);
+        Ui.Button("AboutButton", go, p.OnAbout, "About");
+        Ui.Button("RateUsButton", go, p.OnRateUs, "Rate us");
+        Ui.Button("HelpSupportButton", go, p.OnHelp, "Help");
+        Ui.Button("FeedbackButton", go, p.SendEmail, "Feedback");
+        mc.FBLogin = Ui.Button("FbLoginButton", go, p.OnFbLogin, "Facebook login").gameObject;
+        mc.FBLogout = Ui.Button("FbLogoutButton", go, p.OnFbLogout, "Facebook logout").gameObject;
+        Ui.Button("SettingsBack", go, p.OnBack, "Back");
+        return go;
+    }
+
+    static GameObject Profile(GameObject canvas, MenuController mc)
+    {
+        var go = Ui.Obj("Profile", canvas, false);
+        var p = go.AddComponent<Profie>();
+        p.ProfileImage = Ui.Image("ProfileAvatar", go);
+        p.playerName = Ui.Text("ProfileName", go);
+        p.coinCount = Tmp("ProfileCoins", go);
+        p.Leveltext = Ui.Text("ProfileLevel", go);
+        p.progressfillbar = Ui.Image("ProfileProgress", go);
+        p.computerData = Tmp("ProfileComputer", go);
+        p.localData = Tmp("ProfileLocal", go);
+        p.onlineData = Tmp("ProfileOnline", go);
+        p.friendsData = Tmp("ProfileFriends", go);
+        p.overallGameCount = Tmp("ProfileGames", go);
+        p.overallWinCount = Tmp("ProfileWins", go);
+        p.winRate = Tmp("ProfileWinRate", go);
+        Ui.Button("ModifyButton", go, p.OnModify, "Modify");
+        Ui.Button("ProfileBack", go, p.OnBack, "Back");
+        var modify = p.Modify = Ui.Obj("Modify", go, false);
+        p.ProfileImage2 = Ui.Image("ModifyAvatar", modify);
+        p.playerNamrProfile = Ui.Input("ModifyName", modify);
+        p.selectedProfile = new Toggle[8];
+        for (int i = 0; i < 8; i++)
+        {
+            int k = i;
+            var t = p.selectedProfile[i] = Ui.Toggle("Avatar" + i, modify, false, _ => p.OnCharacterSelection(k));
+            while (t.transform.childCount < 2) Ui.Obj("AvatarFrame" + i, t.gameObject);
+            Ui.Image("AvatarPicture" + i, t.transform.GetChild(1).gameObject).sprite = mc.profImage[i];    // child 1, 0: the picture
+        }
+        Group(modify, p.selectedProfile);
+        Ui.Button("ModifySave", modify, p.OnSave, "Save");
+        Ui.Button("ModifyClose", modify, p.OnModifyClose, "Close");
+        return go;
+    }
+
+    static GameObject Help(GameObject canvas)
+    {
+        var go = Ui.Obj("HelpTutorial", canvas, false);
+        var p = go.AddComponent<HelpTutorial>();
+        p.toggle1 = Ui.Toggle("ClassicHelpTab", go, false, p.OnClassicHelp);
+        p.toggle2 = Ui.Toggle("QuickHelpTab", go, false, p.OnQuickHelp);
+        Group(go, p.toggle1, p.toggle2);
+        p.modes = new[] { Ui.Obj("ClassicHelp", go), Ui.Obj("QuickHelp", go, false) };
+        Ui.Text("ClassicHelpText", p.modes[0], "Classic: bring all four pawns home; a six brings a pawn out.");
+        Ui.Text("QuickHelpText", p.modes[1], "Quick: the first pawn home wins.");
+        Ui.Button("HelpClose", go, p.OnClose, "Close");
+        return go;
+    }
+
+    static Sprite Sp(string name) => new Sprite { name = name };
+
+    static TextMeshProUGUI Tmp(string name, GameObject parent) => Ui.Obj(name, parent).AddComponent<TextMeshProUGUI>();
+
+    static void Group(GameObject parent, params Toggle[] toggles)
+    {
+        var g = parent.AddComponent<ToggleGroup>();
+        foreach (var t in toggles) t.group = g;
+    }
+
+    static GameObject Child(GameObject root, string name)
+    {
+        if (root.name == name) return root;
+        for (int i = 0; i < root.transform.childCount; i++)
+            if (Child(root.transform.GetChild(i).gameObject, name) is GameObject found) return found;
+        return null;
     }
 }
