@@ -13,7 +13,7 @@ public static class MenuScene
         var canvas = Ui.Obj("Canvas");
         Ui.Obj("CanvasTop");
         mc.profImage = new Sprite[8];
-        for (int i = 0; i < 8; i++) mc.profImage[i] = Sp("Avatar" + i);
+        for (int i = 0; i < 8; i++) mc.profImage[i] = Ui.Blank("Avatar" + i);
 
         // The main menu
         var menu = Ui.Obj("Menu", canvas).AddComponent<Menu>();
@@ -23,7 +23,7 @@ public static class MenuScene
         mc.profImgmenu = Ui.Image("MenuAvatar", canvas);
         menu.Leveltext = Ui.Text("MenuLevel", canvas);
         menu.progressfillbar = Ui.Image("MenuProgress", canvas);
-        Ui.Button("ComputerButton", canvas, () => menu.OnGameSelectionBtn(0), "VS Computer");
+        mc.startButton = Ui.Button("ComputerButton", canvas, () => menu.OnGameSelectionBtn(0), "VS Computer").gameObject;
         Ui.Button("LocalButton", canvas, () => menu.OnGameSelectionBtn(1), "Local");
         Ui.Button("OnlineButton", canvas, () => menu.OnGameSelectionBtn(2), "Online");
         Ui.Button("FriendsButton", canvas, () => menu.OnGameSelectionBtn(3), "Play with friends");
@@ -31,7 +31,6 @@ public static class MenuScene
         Ui.Button("SettingsButton", canvas, menu.OnSettings, "Settings");
         Ui.Button("StoreButton", canvas, menu.OnStore, "Store");
         Ui.Button("HelpButton", canvas, mc.OnHelp, "Help");
-        mc.startButton = Ui.Button("MenuStart", canvas, () => menu.OnGameSelectionBtn(0), "Play").gameObject;
 
         var match = Ui.Obj("PlayerMatch", canvas, false);
         menu.playersPanel = new[] { Computer(canvas), Local(canvas), Online(canvas, mc, match), Friends(canvas, mc, match) };
@@ -184,8 +183,8 @@ public static class MenuScene
         var go = Ui.Obj("Settings", canvas, false);
         var p = go.AddComponent<Settings>();
         Ui.Text("SettingsTitle", go, "Settings");
-        p.SoundImages = new[] { Sp("SoundOn"), Sp("SoundOff") };
-        p.MusicImages = new[] { Sp("MusicOn"), Sp("MusicOff") };
+        p.SoundImages = new[] { Ui.Blank("SoundOn"), Ui.Blank("SoundOff") };
+        p.MusicImages = new[] { Ui.Blank("MusicOn"), Ui.Blank("MusicOff") };
         p.SoundIcon = Ui.Image("SoundIcon", Ui.Button("SoundButton", go, p.OnSound, "Sound").gameObject);
         p.MusicIcon = Ui.Image("MusicIcon", Ui.Button("MusicButton", go, p.OnMusic, "Music").gameObject);
         Ui.Button("AboutButton", go, p.OnAbout, "About");
@@ -224,8 +223,8 @@ public static class MenuScene
         {
             int k = i;
             var t = p.selectedProfile[i] = Ui.Toggle("Avatar" + i, modify, false, _ => p.OnCharacterSelection(k));
-            while (t.transform.childCount < 2) Ui.Obj("AvatarFrame" + i, t.gameObject);
-            Ui.Image("AvatarPicture" + i, t.transform.GetChild(1).gameObject).sprite = mc.profImage[i];    // child 1, 0: the picture
+            Ui.Image("AvatarBackground" + i, t.gameObject);
+            Ui.Image("AvatarPicture" + i, Ui.Obj("AvatarFrame" + i, t.gameObject)).sprite = mc.profImage[i];    // child 1, 0: the picture
         }
         Group(modify, p.selectedProfile);
         Ui.Button("ModifySave", modify, p.OnSave, "Save");
@@ -246,8 +245,6 @@ public static class MenuScene
         Ui.Button("HelpClose", go, p.OnClose, "Close");
         return go;
     }
-
-    static Sprite Sp(string name) => new Sprite { name = name };
 
     static TextMeshProUGUI Tmp(string name, GameObject parent) => Ui.Obj(name, parent).AddComponent<TextMeshProUGUI>();
 
