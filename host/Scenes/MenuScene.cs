@@ -38,6 +38,7 @@ public static class MenuScene
 
         // Store: the Prefabs/Store prefab placed in the scene
         var store = Object.Instantiate(Resources.Load("Prefabs/Store") as GameObject);
+        store.name = "Store";    // a prefab placed in a scene keeps its name
         store.transform.SetParent(canvas.transform, false);
         store.SetActive(false);
         mc.StorePanel = store;
