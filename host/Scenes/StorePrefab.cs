@@ -9,7 +9,7 @@ public static class StorePrefab
         var root = Ui.Obj("Store");
         var store = root.AddComponent<Store>();
         root.AddComponent<Purchaser>();
-        Ui.Text("StoreCoins", root, "0");
+        Ui.Text("StoreCoins", root);
         Ui.Button("StorePack1", root, store.OnPack1, "7500 coins");
         Ui.Button("StorePack2", root, store.OnPack2, "25000 coins");
         Ui.Button("StorePack3", root, store.OnPack3, "75000 coins");
