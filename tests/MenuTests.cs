@@ -26,7 +26,7 @@ public class MenuTests
     static string Tmp(string name) => GameObject.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
     static string Sprite(string name) => GameObject.Find(name).GetComponent<Image>().sprite.name;
 
-    [Fact(Skip = "until the DataDownload scene and Lobby land")]
+    [Fact]
     public void MenuShowsThePlayerAndOpensEveryPanel()
     {
         using var game = Game.Start(device: "menu-device");
