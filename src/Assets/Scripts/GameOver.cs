@@ -101,7 +101,7 @@ public class GameOver : MonoBehaviour
             if (GameController.Instance.playerCount == GameController.PlayerCount.TWOPLAYERS)
             {
                 playerNamesTemp[0] = DB.Instance.PlayerNameDB[0];
-                playerNamesTemp[1] = DB.Instance.PlayerNameDB[1];
+                playerNamesTemp[1] = DB.Instance.PlayerNameDB[2];
                 playerImgstemp[0] = GameController.Instance.profImageGame[DB.Instance.ProImageCount];
                 playerImgstemp[1] = GameController.Instance.LocalImage;
                 GameOverData();
