@@ -7,11 +7,13 @@ using Type = GameController.TileType;
 // (DESIGN.md, "The board"), every field the scripts read set and every button wired; the art is blank placeholder sprites.
 // Colours by yard: Red bottom-left (colour 0), Green top-left (1), Yellow top-right (2), Blue bottom-right (3); the board
 // turns so that the player's colour sits bottom-left. Names to tap:
-//   Dice0..Dice3       the dice in the screen's corners: 0 bottom-left (the player's own), 1 top-left, 2 top-right, 3 bottom-right
+//   Dice0..Dice3       the dice in the screen's corners: 0 bottom-left (the player's own), 1 top-left, 2 top-right, 3 bottom-right;
+//                      the one to roll shows "roll: tap DiceN"
 //   Red1..Red4, Green1..Green4, Yellow1..Yellow4, Blue1..Blue4   the pawns (tap one to move it after a roll)
 //   SoundButton, BackButton, ChatButton                          in the game
 //   HomeButton, RestartButton                                    on the game-over panel (GameOverPanel)
 // Tiles: ring Tile1..Tile52, home columns Red/Green/Yellow/BlueLane1..5, RedDestination.., yards RedYard1..4 ..
+// The Board object (online moves and chat) is DataDownload's, kept across scenes.
 public static class GamePlayScene
 {
     static readonly string[] colours = { "Red", "Green", "Yellow", "Blue" };
@@ -19,7 +21,6 @@ public static class GamePlayScene
     public static void Build()
     {
         var gc = Ui.Obj("GameController").AddComponent<GameController>();
-        Ui.Obj("Board").AddComponent<Board>();
         var canvas = gc.canvas = Ui.Obj("Canvas");
         canvas.AddComponent<Canvas>();
 
@@ -63,7 +64,9 @@ public static class GamePlayScene
             dice.gameObject.AddComponent<Animator>().enabled = false;
             dice.GetComponent<Image>().sprite = defaultDice;
             gc.Dice[i] = dice.gameObject;
-            Ui.Image("DiceArrow" + i, gc.PlayerDices[i]);
+            var arrow = Ui.Image("DiceArrow" + i, gc.PlayerDices[i]).gameObject;                 // on when it is this dice's roll
+            Ui.Text("DiceArrowLabel" + i, arrow, "roll: tap Dice" + i);
+            arrow.SetActive(false);
         }
         gc.playerName1 = names[0];
         gc.playerName2 = names[1];
