@@ -114,7 +114,9 @@ public class GameTests
         else Assert.All(Gc.allPlayers[winner].pointers, p => Assert.Equal(State.ONHOME, p.pointerState));
         Assert.Equal(players, Gc.playerWin.Count);
         Assert.Equal(winner == 0 ? "You" : "Computer " + winner, Text("RankName1"));
-        Assert.Equal(winner == 0 ? "Avatar0" : players == 2 ? "Bot0" : "Computer", game.Find("RankAvatar1").GetComponent<Image>().sprite.name);
+        int you = Gc.playerWin.IndexOf(0) + 1;
+        Assert.Equal("You", Text("RankName" + you));
+        Assert.Equal("Avatar0", game.Find("RankAvatar" + you).GetComponent<Image>().sprite.name);
         Assert.Equal(winner == 0 ? 50 : 10, DB.Instance.playerPoints);
         Assert.Equal(winner == 0 ? 1 : 0, DB.Instance.computerWinCount);
 
