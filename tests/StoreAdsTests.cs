@@ -111,6 +111,25 @@ public class StoreAdsTests
     }
 
     [Fact]
+    public void LeavingAGameForTheMenuAsksThenShowsAnInterstitial()
+    {
+        using var game = Menu();
+        game.Tap("ComputerButton");
+        game.Tap("ComputerPlay");
+        Assert.True(game.Until(() => game.Find("BackButton") != null, 5));
+        game.Tap("BackButton");
+        Assert.Equal("Are you sure want to end the game", game.Find("AlertMessage").GetComponent<Text>().text);
+        game.Tap("AlertCancel");
+        Assert.Null(game.Find("Alert"));
+        game.Tap("BackButton");
+        game.Tap("AlertOk");
+        Assert.True(game.Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu", 2));
+        game.Wait(0.1f);
+        Assert.Equal(1, Count("AudienceNetwork: interstitial YOUR_INTERSTITIAL_PLACEMENT_ID shown"));
+        Assert.False(DB.Instance.ExitInterAd);
+    }
+
+    [Fact]
     public void DailyRewardsDoublePlaysAVideoThenGivesTheDaysCoinsAgain()
     {
         using var game = Game.Start(scene: "Menu");
