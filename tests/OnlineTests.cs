@@ -185,9 +185,9 @@ public class OnlineTests : IDisposable
         int myTurns = 0;
         Assert.True(Until(() =>
         {
-            if (Client.IsMyTurn && GameController.Instance.gameState == GameController.GameState.DICEROLL && Commands.Tap("Dice0") == "")
+            if (Client.IsMyTurn && GameController.Instance.gameState == GameController.GameState.DICEROLL && Click(game.Find("Dice0")))
                 myTurns++;
-            foreach (Pointer pawn in GameController.Instance.allPlayers[1].pointers) if (pawn.isRun) Commands.Tap(pawn.name);
+            foreach (Pointer pawn in GameController.Instance.allPlayers[1].pointers) if (pawn.isRun) Click(pawn.gameObject);
             if (Time.time > next)
             {
                 next = Time.time + 1.5f;
@@ -336,6 +336,15 @@ public class OnlineTests : IDisposable
         Assert.DoesNotContain(Client.CurrentRoom.Name, new[] { "111111", "333333" });
         Assert.Equal(1, Client.CurrentRoom.PlayerCount);
         foreach (var c in others) c.Disconnect();
+    }
+
+    // A tap that leaves the frames to the paced loop, so this game's clock keeps the peer's pace.
+    static bool Click(GameObject go)
+    {
+        Button button = go?.GetComponent<Button>();
+        if (button == null || !button.interactable) return false;
+        button.onClick.Invoke();
+        return true;
     }
 
     // Where each pawn stands and how far it went, as the screen shows it.
