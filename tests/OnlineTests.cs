@@ -18,6 +18,7 @@ public class OnlineTests : IDisposable
     {
         readonly Process process;
         readonly List<string> output = new List<string>();
+        readonly string data = Directory.CreateTempSubdirectory("ludo-peer").FullName;
         int waits;
 
         public Peer(Game game, string device)
@@ -25,7 +26,7 @@ public class OnlineTests : IDisposable
             var start = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "Host")) { RedirectStandardInput = true, RedirectStandardOutput = true };
             start.Environment["STANDIN_SERVER"] = "127.0.0.1:" + game.Server.Port;
             start.Environment["STANDIN_DEVICE"] = device;
-            start.Environment["STANDIN_DATA"] = Directory.CreateTempSubdirectory("ludo-peer").FullName;
+            start.Environment["STANDIN_DATA"] = data;
             start.Environment["STANDIN_SPEED"] = Speed.ToString(CultureInfo.InvariantCulture);
             process = Process.Start(start);
             process.OutputDataReceived += (_, e) =>
@@ -72,12 +73,11 @@ public class OnlineTests : IDisposable
             return seen;
         }
 
-        public bool Printed(string text) { lock (output) return output.Any(line => line.Contains(text)); }
-
         public void Dispose()
         {
             if (!process.HasExited) process.Kill();
             process.WaitForExit();
+            Directory.Delete(data, true);
         }
     }
 
@@ -151,7 +151,6 @@ public class OnlineTests : IDisposable
             Assert.Equal(1, Client.LocalPlayer.ID);
             Assert.Equal("Guestd2", GameController.Instance.playerName3.text);
             Assert.Equal("Guestd1", Line(peer.Show(), "Name2"));
-
         }
     }
 

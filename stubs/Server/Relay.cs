@@ -10,7 +10,7 @@ using System.Text.Json.Nodes;
 
 public sealed class Relay : IDisposable
 {
-    const int MaxPeers = 64, MaxRooms = 64, MaxLine = 8192;
+    const int MaxPeers = 64, MaxRooms = 64, MaxProps = 32, MaxLine = 8192;
 
     class Room { public string name; public int max, nextActor = 1; public bool open = true, visible = true; public SortedDictionary<int, Peer> players = new(); public JsonObject props = new(); }
     class Peer { public TcpClient tcp; public StreamWriter writer; public Room room; public int actor; public string nick; }
@@ -69,7 +69,7 @@ public sealed class Relay : IDisposable
                 lock (gate) Handle(peer, msg);
             }
         }
-        catch (Exception e) when (e is IOException || e is System.Text.Json.JsonException || e is ObjectDisposedException || e is InvalidOperationException) { }
+        catch (Exception) { }                                               // a broken line or connection drops the peer
         lock (gate) { Leave(peer); peers.Remove(peer); }
         peer.tcp.Close();
     }
@@ -98,7 +98,7 @@ public sealed class Relay : IDisposable
                 break;
             case "random":
                 int max = (int?)msg["max"] ?? 0;
-                room = rooms.Values.FirstOrDefault(r => r.open && r.visible && !Full(r) && (max == 0 || r.max == max));
+                room = rooms.Values.FirstOrDefault(r => r != peer.room && r.open && r.visible && !Full(r) && (max == 0 || r.max == max));
                 if (room == null) Error(peer, op, "No match found");
                 else Join(peer, room, msg);
                 break;
@@ -111,7 +111,7 @@ public sealed class Relay : IDisposable
                 room.visible = (bool?)msg["visible"] ?? room.visible;
                 if (msg["props"] is JsonObject props)
                 {
-                    foreach (var kv in props) room.props[kv.Key] = kv.Value?.DeepClone();
+                    foreach (var kv in props) if (room.props.Count < MaxProps || room.props.ContainsKey(kv.Key)) room.props[kv.Key] = kv.Value?.DeepClone();
                     Others(peer, new JsonObject { ["ev"] = "props", ["actor"] = peer.actor, ["props"] = props.DeepClone() });
                 }
                 break;
