@@ -289,7 +289,7 @@ public class OnlineTests : IDisposable
             Assert.False(next != 1 && Client.IsMyTurn);
             Assert.True(Until(pumped(() => others.All(c => Equals(c.CurrentRoom.CustomProperties.GetValueOrDefault("turn"), next)))));
         }
-        others[1].OpLeaveRoom();
+        others.First(c => c.LocalPlayer.ID == 3).OpLeaveRoom();
         Assert.True(Until(pumped(() => Client.CurrentRoom.PlayerCount == 3)));
         Client.HandoverTurnToNextPlayer();
         Client.HandoverTurnToNextPlayer();
