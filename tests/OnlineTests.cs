@@ -9,7 +9,7 @@ using Xunit;
 // and data, fed commands on standard input; both run at Speed game seconds per wall second on the test's server.
 public class OnlineTests : IDisposable
 {
-    const float Speed = 10;
+    const float Speed = 5;
 
     public void Dispose() { Engine.speed = 0; }
 
@@ -40,7 +40,7 @@ public class OnlineTests : IDisposable
                     lock (output)
                     {
                         int before = waits;
-                        Do("wait 0.2", "?");
+                        Do("wait 0.5", "?");
                         while (waits == before && !process.HasExited) Monitor.Wait(output, 100);
                     }
             }) { IsBackground = true }.Start();
@@ -84,11 +84,14 @@ public class OnlineTests : IDisposable
     // Frames of the test's game, paced as the peer's, until done (false after maxSeconds of game time).
     static bool Until(Func<bool> done, float maxSeconds = 30)
     {
-        float end = Time.time + maxSeconds;
+        float start = Time.time;
+        var wall = Stopwatch.StartNew();
         while (!done())
         {
-            if (Time.time >= end) return false;
-            Engine.Run(Engine.frameTime);
+            if (Time.time >= start + maxSeconds) return false;
+            Engine.Frame();
+            int ahead = (int)((Time.time - start) / Speed * 1000 - wall.ElapsedMilliseconds);
+            if (ahead > 0) Thread.Sleep(ahead);
         }
         return true;
     }

@@ -123,7 +123,7 @@ public class LudoClient : LoadBalancingClient
             Debug.Log("Photon: " + operationResponse.DebugMessage);
             if (operationResponse.OperationCode == OperationCode.JoinRandomGame)          //No open room: make one the next player finds
                 OpCreateRoom(null, new RoomOptions { MaxPlayers = (byte)DB.Instance.playerCount });
-            else if (operationResponse.OperationCode == OperationCode.JoinGame)            //No room with that code, or it is full
+            else if (operationResponse.OperationCode == OperationCode.JoinGame)            //No open room with a free place has that code
                 MenuController.Instance.friendsWaiting.SetActive(false);
         }
         else if (operationResponse.OperationCode != OperationCode.Leave)
