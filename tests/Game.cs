@@ -9,10 +9,17 @@ public sealed class Game : IDisposable
 {
     public string Data { get; private set; }
     public StandInServer Server { get; private set; }
+    static readonly List<string> folders = new List<string>();
+
+    static Game()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => folders.Where(Directory.Exists).ToList().ForEach(f => Directory.Delete(f, true));
+    }
 
     public static Game Start(bool server = true, string device = "test-device", string scene = "DataDownload", string data = null)
     {
-        var game = new Game { Data = data ?? Directory.CreateTempSubdirectory("ludo-test").FullName };
+        var game = new Game { Data = data };
+        if (data == null) folders.Add(game.Data = Directory.CreateTempSubdirectory("ludo-test").FullName);
         Environment.SetEnvironmentVariable("STANDIN_DATA", game.Data);
         Environment.SetEnvironmentVariable("STANDIN_DEVICE", device);
         if (server) game.Server = StandInServer.Start(0);

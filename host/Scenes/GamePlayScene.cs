@@ -37,7 +37,7 @@ public static class GamePlayScene
         var defaultDice = Sp("DiceDefault");
 
         // The screen around the board: per corner the player's avatar frame (child 0: avatar, level, fill bar), name, dots, chat
-        // message and dice (child 0: the dice, child 1: the arrow pointing at it)
+        // message (on the canvas, shown whoever sits where) and dice (child 0: the dice, child 1: the arrow pointing at it)
         gc.playerChar = new GameObject[4];
         gc.fillBar = new Image[4];
         gc.dots = new GameObject[4];
@@ -55,7 +55,7 @@ public static class GamePlayScene
             names[i] = Tmp("Name" + i, ch, "");
             gc.dots[i] = Ui.Obj("Dots" + i, ch);
             for (int d = 0; d < 5; d++) Ui.Image("Dot" + i + "_" + d, gc.dots[i]);
-            var chat = Ui.Text("ChatMessage" + i, ch);
+            var chat = Ui.Text("ChatMessage" + i, canvas);
             chat.gameObject.SetActive(false);
             gc.chatMessages.Add(chat);
 
