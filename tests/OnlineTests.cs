@@ -173,8 +173,8 @@ public class OnlineTests : IDisposable
         int coins = DB.Instance.coins;
         foreach (string tap in pick) game.Tap(tap.Substring(4));
         Assert.True(Until(() => Text("MatchName3") == "Guestd2"));
-        Assert.True(Until(() => peer.Show().Contains("MatchName3: Guestd1")));
         Assert.True(Until(() => Scene == "GamePlay" && peer.Show().StartsWith("scene GamePlay")));
+        Assert.True(Until(() => Line(peer.Show(), "Name2") == "Guestd1"));  // seen on its board: its match screen goes in 0.5 s
         Assert.Equal(coins - 500, DB.Instance.coins);
 
         // The peer (actor 1, red) rolls first and the roll shows here too
