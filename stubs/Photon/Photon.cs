@@ -19,15 +19,13 @@ namespace ExitGames.Client.Photon
 
 namespace ExitGames.Client.Photon.LoadBalancing
 {
-    public enum ClientState { PeerCreated, ConnectingToMasterserver, JoinedLobby, Joining, Joined, Leaving, Disconnected }
-
     public static class OperationCode { public const byte JoinRandomGame = 225, JoinGame = 226, CreateGame = 227, Leave = 254; }
 
     public static class EventCode { public const byte Join = 255, Leave = 254, PropertiesChanged = 253; }
 
     public class OperationResponse { public byte OperationCode; public short ReturnCode; public string DebugMessage; }
 
-    public class EventData { public byte Code; public int Sender; public object CustomData; }
+    public class EventData { public byte Code; public object CustomData; }
 
     public class RoomOptions { public byte MaxPlayers; public bool IsVisible = true; }
 
@@ -41,22 +39,19 @@ namespace ExitGames.Client.Photon.LoadBalancing
     public class Room
     {
         readonly LoadBalancingClient client;
-        bool open, visible;
         public string Name { get; }
         public byte MaxPlayers { get; }
         public Dictionary<int, Player> Players { get; } = new Dictionary<int, Player>();
         public int PlayerCount { get { return Players.Count; } }
         public Hashtable CustomProperties { get; } = new Hashtable();
-        public bool IsOpen { get { return open; } set { open = value; client.loadBalancingPeer.Send(new JsonObject { ["op"] = "set", ["open"] = value }); } }
-        public bool IsVisible { get { return visible; } set { visible = value; client.loadBalancingPeer.Send(new JsonObject { ["op"] = "set", ["visible"] = value }); } }
+        public bool IsOpen { set { client.loadBalancingPeer.Send(new JsonObject { ["op"] = "set", ["open"] = value }); } }
+        public bool IsVisible { set { client.loadBalancingPeer.Send(new JsonObject { ["op"] = "set", ["visible"] = value }); } }
 
-        internal Room(LoadBalancingClient client, string name, byte maxPlayers, bool isOpen, bool isVisible)
+        internal Room(LoadBalancingClient client, string name, byte maxPlayers)
         {
             this.client = client;
             Name = name;
             MaxPlayers = maxPlayers;
-            open = isOpen;
-            visible = isVisible;
         }
 
         public void SetCustomProperties(Hashtable propertiesToSet)
@@ -106,8 +101,10 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
     public class LoadBalancingClient
     {
+        enum ClientState { PeerCreated, ConnectingToMasterserver, JoinedLobby, Joining, Joined, Leaving, Disconnected }
+
         public LoadBalancingPeer loadBalancingPeer = new LoadBalancingPeer();
-        public ClientState State { get; private set; } = ClientState.PeerCreated;
+        ClientState State = ClientState.PeerCreated;
         public Player LocalPlayer { get; } = new Player(-1, "");
         public string NickName { get { return LocalPlayer.NickName; } set { LocalPlayer.NickName = value; } }
         public Room CurrentRoom { get; private set; }
@@ -179,7 +176,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 if (ev == "welcome") State = ClientState.JoinedLobby;
                 else if (ev == "joined")
                 {
-                    CurrentRoom = new Room(this, (string)msg["room"], (byte)(int)msg["max"], (bool)msg["open"], (bool)msg["visible"]);
+                    CurrentRoom = new Room(this, (string)msg["room"], (byte)(int)msg["max"]);
                     foreach (var p in msg["players"].AsObject()) CurrentRoom.Players[int.Parse(p.Key)] = new Player(int.Parse(p.Key), (string)p.Value);
                     LocalPlayer.ID = (int)msg["actor"];
                     CurrentRoom.Players[LocalPlayer.ID] = LocalPlayer;
@@ -199,9 +196,9 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 }
                 else if (CurrentRoom != null)
                 {
-                    var e = new EventData { Sender = (int)msg["actor"] };
-                    if (ev == "join") { e.Code = EventCode.Join; CurrentRoom.Players[e.Sender] = new Player(e.Sender, (string)msg["nick"]); }
-                    else if (ev == "leave") { e.Code = EventCode.Leave; CurrentRoom.Players.Remove(e.Sender); }
+                    var e = new EventData();
+                    if (ev == "join") { e.Code = EventCode.Join; int actor = (int)msg["actor"]; CurrentRoom.Players[actor] = new Player(actor, (string)msg["nick"]); }
+                    else if (ev == "leave") { e.Code = EventCode.Leave; CurrentRoom.Players.Remove((int)msg["actor"]); }
                     else if (ev == "props")
                     {
                         var changed = new Hashtable();
@@ -234,8 +231,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
             {
                 case JsonValueKind.String: return (string)node;
                 case JsonValueKind.Number: return (int)node;
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
                 default: return null;
             }
         }

@@ -1,8 +1,8 @@
 // Stand-in for the Photon cloud: the room relay of the game's server. Loopback TCP, one JSON object per line.
 // Client to relay: {"op":"hello"} | {"op":"create","room","max","visible","nick"} | {"op":"join","room","nick"} |
 // {"op":"random","max","nick"} | {"op":"leave"} | {"op":"set","open","visible","props"} | {"op":"event","code","data"}.
-// Relay to client: {"ev":"welcome"} | {"ev":"joined","op","room","open","visible","actor","max","players","props"} | {"ev":"error","op","msg"} |
-// {"ev":"left"} | {"ev":"join","actor","nick"} | {"ev":"leave","actor"} | {"ev":"props","actor","props"} | {"ev":"event","actor","code","data"}.
+// Relay to client: {"ev":"welcome"} | {"ev":"joined","op","room","actor","max","players","props"} | {"ev":"error","op","msg"} |
+// {"ev":"left"} | {"ev":"join","actor","nick"} | {"ev":"leave","actor"} | {"ev":"props","props"} | {"ev":"event","code","data"}.
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -112,11 +112,11 @@ public sealed class Relay : IDisposable
                 if (msg["props"] is JsonObject props)
                 {
                     foreach (var kv in props) if (room.props.Count < MaxProps || room.props.ContainsKey(kv.Key)) room.props[kv.Key] = kv.Value?.DeepClone();
-                    Others(peer, new JsonObject { ["ev"] = "props", ["actor"] = peer.actor, ["props"] = props.DeepClone() });
+                    Others(peer, new JsonObject { ["ev"] = "props", ["props"] = props.DeepClone() });
                 }
                 break;
             case "event" when room != null:
-                Others(peer, new JsonObject { ["ev"] = "event", ["actor"] = peer.actor, ["code"] = msg["code"]?.DeepClone(), ["data"] = msg["data"]?.DeepClone() });
+                Others(peer, new JsonObject { ["ev"] = "event", ["code"] = msg["code"]?.DeepClone(), ["data"] = msg["data"]?.DeepClone() });
                 break;
         }
     }
@@ -132,7 +132,7 @@ public sealed class Relay : IDisposable
         peer.nick = (string)msg["nick"] ?? "";
         var players = new JsonObject();
         foreach (var p in room.players) players[p.Key.ToString()] = p.Value.nick;
-        Send(peer, new JsonObject { ["ev"] = "joined", ["op"] = (string)msg["op"], ["room"] = room.name, ["open"] = room.open, ["visible"] = room.visible, ["actor"] = peer.actor, ["max"] = room.max, ["players"] = players, ["props"] = room.props.DeepClone() });
+        Send(peer, new JsonObject { ["ev"] = "joined", ["op"] = (string)msg["op"], ["room"] = room.name, ["actor"] = peer.actor, ["max"] = room.max, ["players"] = players, ["props"] = room.props.DeepClone() });
         Others(peer, new JsonObject { ["ev"] = "join", ["actor"] = peer.actor, ["nick"] = peer.nick });
     }
 
