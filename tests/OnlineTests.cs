@@ -111,7 +111,8 @@ public class OnlineTests : IDisposable
     static LudoClient Client => Lobby.Instance.myGameClient;
     static string Text(string name) => GameObject.Find(name)?.GetComponent<Text>()?.text;
 
-    // The test's game makes a private room, the peer joins it with the code on its keypad, the test's game starts it.
+    // The test's game makes a private room, the peer joins it with the code on its keypad, the test's game starts it
+    // and each shows the other's name.
     static (Game, Peer) FriendsGame()
     {
         Game game = Login("d1");
@@ -136,25 +137,15 @@ public class OnlineTests : IDisposable
         game.Tap("MatchStart");
         Assert.True(Until(() => Scene == "GamePlay"));
         Assert.True(Until(() => peer.Show().StartsWith("scene GamePlay")));
+        Assert.Equal(1, Client.LocalPlayer.ID);
+        Assert.Equal("Guestd2", GameController.Instance.playerName3.text);
+        Assert.Equal("Guestd1", Line(peer.Show(), "Name2"));
         return (game, peer);
     }
 
     static string Line(string screen, string name)
     {
         return screen.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2);
-    }
-
-    [Fact]
-    public void PlayWithFriendsJoinsByCodeAndStartsBoth()
-    {
-        var (game, peer) = FriendsGame();
-        using (game)
-        using (peer)
-        {
-            Assert.Equal(1, Client.LocalPlayer.ID);
-            Assert.Equal("Guestd2", GameController.Instance.playerName3.text);
-            Assert.Equal("Guestd1", Line(peer.Show(), "Name2"));
-        }
     }
 
     [Fact]
