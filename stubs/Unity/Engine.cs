@@ -24,6 +24,8 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static List<Behaviour> waking;
+        // The behaviours that run, made again only after a change to what runs (objects, activity, enabled, awoken, destroyed)
+        internal static List<Behaviour> running;
         static string nextScene;
         internal static string activeScene = "";
         static float fixedTime;
@@ -40,7 +42,7 @@ namespace UnityEngine
             exceptions.Clear();
             nextScene = null;
             activeScene = "";
-            waking = null;
+            waking = running = null;
             Time.time = fixedTime = 0;
             DG.Tweening.DOTween.KillAll();
             PlayerPrefs.Load();
@@ -67,7 +69,7 @@ namespace UnityEngine
                 fixedTime += Time.fixedDeltaTime;
                 foreach (Behaviour b in Running()) if (b.started) Call(b, "FixedUpdate");
             }
-            foreach (MonoBehaviour m in Running().OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour m in Running().OfType<MonoBehaviour>())
             {
                 foreach (Coroutine c in m.routines.ToList()) if (!c.done && c.Ready()) c.Step();
                 m.routines.RemoveAll(c => c.done);
@@ -114,14 +116,16 @@ namespace UnityEngine
             return true;
         }
 
+        // The behaviours that run now, in creation order; a change makes a new list, so a phase's loop keeps its own.
         static List<Behaviour> Running()
         {
-            var list = new List<Behaviour>();
-            foreach (GameObject go in objects.ToList())
+            if (running != null) return running;
+            running = new List<Behaviour>();
+            foreach (GameObject go in objects)
                 if (!go.destroyed && go.activeInHierarchy)
-                    foreach (Component c in go.components.ToList())
-                        if (c is Behaviour b && b.awoken && b.on && !b.destroyed) list.Add(b);
-            return list;
+                    foreach (Component c in go.components)
+                        if (c is Behaviour b && b.awoken && b.on && !b.destroyed) running.Add(b);
+            return running;
         }
 
         static void LoadPending()
@@ -162,12 +166,14 @@ namespace UnityEngine
         static void Awaken(Behaviour b)
         {
             b.awoken = true;
+            running = null;
             Call(b, "Awake");
             if (b.on && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
         }
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
+            running = null;
             foreach (Component c in go.components.ToList())
             {
                 if (!(c is Behaviour b) || b.pending || b.destroyed) continue;
@@ -225,6 +231,7 @@ namespace UnityEngine
         static void Remove(Object obj)
         {
             if (obj == null) return;
+            running = null;
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform) Remove(child.gameObject);

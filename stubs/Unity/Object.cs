@@ -140,6 +140,7 @@ namespace UnityEngine
             {
                 if (value == on) return;
                 on = value;
+                Engine.running = null;
                 if (awoken && go.activeInHierarchy) Engine.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
