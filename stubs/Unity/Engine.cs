@@ -274,11 +274,11 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            var source = original as GameObject;
             if (source?.prefab == null) throw new NotSupportedException("Instantiate works on prefabs from Resources.Load");
             GameObject made = Build(source.prefab);
             made.name = source.name + "(Clone)";
-            return original is Component comp ? made.GetComponent(comp.GetType()) : made;
+            return made;
         }
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -33,12 +32,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T copy = Instantiate(original);
-            ((copy as GameObject) ?? (copy as Component).gameObject).transform.SetParent(parent, false);
-            return copy;
-        }
 
         public static Object[] FindObjectsOfType(Type type) { return Engine.Live(type).ToArray(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Live(typeof(T)).Cast<T>().ToArray(); }
@@ -52,7 +45,6 @@ namespace UnityEngine
         internal Func<GameObject> prefab;
         readonly RectTransform rect;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -65,7 +57,6 @@ namespace UnityEngine
         public Transform transform { get { return rect; } }
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) { return tag == t; }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && !isTemplate && (rect.parent == null || rect.parent.gameObject.activeInHierarchy); } }
 
@@ -88,9 +79,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => (c as Object) != null); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c != null); }
         public T[] GetComponents<T>() { return components.OfType<T>().Where(c => (c as Object) != null).ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -108,7 +97,6 @@ namespace UnityEngine
         {
             return Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.objects.Where(o => !o.destroyed && o.tag == tag && o.activeInHierarchy).ToArray();
@@ -122,11 +110,7 @@ namespace UnityEngine
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -154,7 +138,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var c = new Coroutine(this, routine);
+            var c = new Coroutine(routine);
             routines.Add(c);
             c.Step();
             return c;
@@ -163,74 +147,34 @@ namespace UnityEngine
         {
             return StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { routines.Where(c => c.Runs(routine)).ToList().ForEach(c => c.done = true); }
-        public void StopCoroutine(string methodName) { routines.Where(c => c.method == methodName).ToList().ForEach(c => c.done = true); }
-        public void StopAllCoroutines() { routines.ForEach(c => c.done = true); }
 
         public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.Key == methodName); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    // A running coroutine: a stack of enumerators, resumed by the frame loop once what it waits on is over.
-    public sealed class Coroutine : YieldInstruction
+    // A running coroutine, resumed by the frame loop: the next frame after null or a WWW (done when made), or once
+    // its WaitForSeconds are over.
+    public sealed class Coroutine
     {
-        readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal readonly string method;
+        readonly IEnumerator routine;
         internal bool done;
         float until;
-        object waiting;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            this.owner = owner;
-            method = routine?.GetType().Name.Split('>')[0].TrimStart('<');
-            if (routine == null) done = true; else stack.Push(routine);
-        }
+        internal Coroutine(IEnumerator routine) { this.routine = routine; done = routine == null; }
 
-        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
-
-        internal bool Ready()
-        {
-            if (Time.time < until) return false;
-            if (waiting is Coroutine c) return c.done;
-            if (waiting is WWW w) return w.isDone;
-            return true;
-        }
+        internal bool Ready() { return Time.time >= until; }
 
         internal void Step()
         {
-            while (!done)
-            {
-                IEnumerator top = stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Engine.Exception(e); done = true; return; }
-                if (!more)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0) done = true;
-                    continue;
-                }
-                object y = top.Current;
-                waiting = y;
-                until = 0;
-                if (y is IEnumerator nested) { stack.Push(nested); continue; }
-                if (y is WaitForSeconds s) until = Time.time + s.seconds;
-                return;
-            }
+            if (done) return;
+            try { done = !routine.MoveNext(); }
+            catch (Exception e) { Engine.Exception(e); done = true; return; }
+            until = !done && routine.Current is WaitForSeconds s ? Time.time + s.seconds : 0;
         }
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -12,9 +11,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup { get { return time; } }
+        public static float fixedDeltaTime { get; } = 0.02f;
     }
 
     public static class Random
@@ -22,8 +19,6 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     public static class Debug
@@ -34,17 +29,14 @@ namespace UnityEngine
             if (Engine.echo) Console.Error.WriteLine(line);
         }
         public static void Log(object message) { Write(message?.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); }
-        public static void LogException(Exception e) { Engine.Exception(e); }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { LinuxPlayer }
 
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
         // The phone's browser: the URL is printed.
         public static void OpenURL(string url)
         {
@@ -61,20 +53,16 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static void Quit() { Debug.Write("Application.Quit"); }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
+        public static int sleepTimeout { get; set; }
     }
 
     public static class SystemInfo
@@ -120,29 +108,20 @@ namespace UnityEngine
 
         static void Set<T>(string key, T value) { values[key] = JsonSerializer.SerializeToElement(value); dirty = true; }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : defaultValue;
         }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : defaultValue;
-        }
         public static string GetString(string key, string defaultValue = "")
         {
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { dirty |= values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); dirty = true; }
     }
 
     public static class Resources
     {
         public static Object Load(string path) { return Engine.Template(path); }
-        public static T Load<T>(string path) where T : Object { return Engine.Template(path) as T; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -7,16 +7,10 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture?.name }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture?.name }; }
     }
 
-    public class Texture2D : Object
-    {
-        public int width { get; }
-        public int height { get; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture2D : Object { }
 
     public struct Rect
     {
@@ -27,14 +21,12 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
     }
 
     public sealed class Animator : Behaviour
     {
         public string state;
         public void Play(string stateName, int layer = -1) { state = stateName; }
-        public void SetTrigger(string name) { state = name; }
     }
 }
 
@@ -47,8 +39,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) Engine.Invoke(() => c()); }
     }
 
@@ -56,8 +46,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg) { foreach (UnityAction<T0> c in calls.ToArray()) Engine.Invoke(() => c(arg)); }
     }
 }
@@ -72,20 +60,12 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Filled }
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public float fillAmount { get; set; } = 1f;
-    }
-
-    public class RawImage : Graphic
-    {
-        public Texture2D texture { get; set; }
     }
 
     public class Selectable : Behaviour
@@ -105,7 +85,6 @@ namespace UnityEngine.UI
         bool value;
         ToggleGroup toggleGroup;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic;
 
         public ToggleGroup group
         {
@@ -130,28 +109,11 @@ namespace UnityEngine.UI
     public class ToggleGroup : Behaviour
     {
         internal readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff;
     }
 
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
-        public class OnChangeEvent : UnityEvent<string> { }
         string value = "";
-        public int characterLimit;
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public string text
-        {
-            get { return value; }
-            set
-            {
-                string v = value ?? "";
-                if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
-                if (v == this.value) return;
-                this.value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public string text { get { return value; } set { this.value = value ?? ""; } }
     }
 }

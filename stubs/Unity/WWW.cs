@@ -2,7 +2,6 @@
 // and query and goes to the stand-in server at STANDIN_SERVER (host:port, default 127.0.0.1:8080).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net.Http;
 
 namespace UnityEngine
@@ -14,23 +13,17 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
-        public string url { get; }
         public string text { get; } = "";
-        public byte[] bytes { get; } = new byte[0];
         public string error { get; }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public Texture2D texture { get { return error == null ? new Texture2D(8, 8) { name = url } : null; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             string server = Environment.GetEnvironmentVariable("STANDIN_SERVER");
             if (string.IsNullOrEmpty(server)) server = "127.0.0.1:8080";
             var target = new Uri(url);
@@ -40,8 +33,7 @@ namespace UnityEngine
                 HttpResponseMessage response = form == null
                     ? client.GetAsync(local).GetAwaiter().GetResult()
                     : client.PostAsync(local, new FormUrlEncodedContent(form.fields)).GetAwaiter().GetResult();
-                bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                text = System.Text.Encoding.UTF8.GetString(bytes);
+                text = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e)
@@ -51,6 +43,5 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
-        public void Dispose() { }
     }
 }
