@@ -11,8 +11,6 @@ namespace DG.Tweening
         internal Action<float> apply;
         internal Func<bool> alive;
         internal float duration, elapsed;
-        internal Action onComplete;
-        public Tweener OnComplete(Action action) { onComplete = action; return this; }
 
         internal bool Advance(float dt)
         {
@@ -20,9 +18,7 @@ namespace DG.Tweening
             elapsed += dt;
             float t = duration <= 0 ? 1 : Mathf.Clamp01(elapsed / duration);
             apply(t);
-            if (t < 1) return false;
-            onComplete?.Invoke();
-            return true;
+            return t >= 1;
         }
     }
 
