@@ -4,8 +4,7 @@ using UnityEngine;
 
 public class AppLovin
 {
-    public const string AD_POSITION_LEFT = "left", AD_POSITION_CENTER = "center", AD_POSITION_RIGHT = "right";
-    public const string AD_POSITION_TOP = "top", AD_POSITION_BOTTOM = "bottom";
+    public const string AD_POSITION_CENTER = "center", AD_POSITION_BOTTOM = "bottom";
     static bool initialized, bannerShown;
 
     public static void InitializeSdk() { initialized = true; }

@@ -5,8 +5,8 @@ using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public enum AdSize { BANNER_HEIGHT_50, BANNER_HEIGHT_90, RECTANGLE_HEIGHT_250 }
-    public enum AdPosition { CUSTOM, TOP, BOTTOM }
+    public enum AdSize { BANNER_HEIGHT_50 }
+    public enum AdPosition { TOP }
 
     public sealed class AdView : IDisposable
     {
@@ -14,11 +14,10 @@ namespace AudienceNetwork
         public Action AdViewDidLoad, AdViewWillLogImpression, AdViewDidClick;
         public Action<string> AdViewDidFailWithError;
         public readonly string placementId;
-        public readonly AdSize size;
         GameObject handler;
         bool loaded, disposed;
 
-        public AdView(string placementId, AdSize size) { this.placementId = placementId; this.size = size; }
+        public AdView(string placementId, AdSize size) { this.placementId = placementId; }
         public void Register(GameObject gameObject) { handler = gameObject; }
         public void LoadAd()
         {

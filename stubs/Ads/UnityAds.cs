@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Failed, Finished }
 
     public class ShowOptions
     {
@@ -13,16 +13,16 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isInitialized { get; private set; }
+        static bool isInitialized;
 
-        public static void Initialize(string gameId, bool testMode = false) { isInitialized = !string.IsNullOrEmpty(gameId); }
+        public static void Initialize(string gameId) { isInitialized = !string.IsNullOrEmpty(gameId); }
 
         public static bool IsReady(string placementId) { return isInitialized; }
 
-        public static void Show(string placementId, ShowOptions showOptions = null)
+        public static void Show(string placementId, ShowOptions showOptions)
         {
             if (isInitialized) Debug.Log("UnityAds: " + placementId + " shown");
-            showOptions?.resultCallback?.Invoke(isInitialized ? ShowResult.Finished : ShowResult.Failed);
+            showOptions.resultCallback?.Invoke(isInitialized ? ShowResult.Finished : ShowResult.Failed);
         }
     }
 }
