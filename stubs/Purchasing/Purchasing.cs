@@ -1,16 +1,15 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), the billing service Purchaser uses: it initializes with the products
 // the builder adds, and a purchase answers unpaid (OnPurchaseFailed) unless a test's own call set UnityPurchasing.approve.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }
@@ -50,15 +49,14 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public readonly string id, storeSpecificId;
-        public readonly ProductType type;
-        public ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
+        public ProductDefinition(string id, string storeSpecificId) { this.id = id; this.storeSpecificId = storeSpecificId; }
     }
 
     public class Product
     {
         public readonly ProductDefinition definition;
-        public bool availableToPurchase { get; internal set; }
-        internal Product(ProductDefinition definition) { this.definition = definition; availableToPurchase = true; }
+        public bool availableToPurchase { get; } = true;
+        internal Product(ProductDefinition definition) { this.definition = definition; }
     }
 
     public class ProductCollection
@@ -80,15 +78,14 @@ namespace UnityEngine.Purchasing
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
         ConfigurationBuilder(StandardPurchasingModule module) { this.module = module; }
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
         {
-            return new ConfigurationBuilder(first as StandardPurchasingModule ?? StandardPurchasingModule.Instance());
+            return new ConfigurationBuilder((StandardPurchasingModule)module);
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, storeIDs?[module.storeName] ?? id, type));
+            products.Add(new ProductDefinition(id, storeIDs[module.storeName] ?? id));
             return this;
         }
     }
