@@ -42,8 +42,8 @@ public static class MenuScene
         store.transform.SetParent(canvas.transform, false);
         store.SetActive(false);
         mc.StorePanel = store;
-        mc.CoinCountStore = Child(store, "StoreCoins")?.GetComponent<Text>() ?? Ui.Text("StoreCoins", store);
-        mc.NoAdsStore = Child(store, "NoAds") ?? Ui.Obj("NoAds", store);
+        mc.CoinCountStore = store.transform.Find("StoreCoins").GetComponent<Text>();
+        mc.NoAdsStore = store.transform.Find("NoAds").gameObject;
 
         gm.settingsPanel = menu.SettingsPanel = Settings(canvas, mc);
         menu.ProfilePanel = Profile(canvas, mc);
@@ -253,13 +253,5 @@ public static class MenuScene
     {
         var g = parent.AddComponent<ToggleGroup>();
         foreach (var t in toggles) t.group = g;
-    }
-
-    static GameObject Child(GameObject root, string name)
-    {
-        if (root.name == name) return root;
-        for (int i = 0; i < root.transform.childCount; i++)
-            if (Child(root.transform.GetChild(i).gameObject, name) is GameObject found) return found;
-        return null;
     }
 }
