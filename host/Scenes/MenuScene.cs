@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 // Builds the Menu scene in code: the menu with its coins, name, level and avatar, the four game-selection panels,
@@ -59,17 +60,13 @@ public static class MenuScene
         var go = Ui.Obj("ComputerSelection", canvas, false);
         var p = go.AddComponent<ComputerSelection>();
         Ui.Text("ComputerTitle", go, "VS Computer");
-        p.toggle1 = Ui.Toggle("Computer2P", go, false, p.OnP2);
-        p.toggle2 = Ui.Toggle("Computer4P", go, false, p.OnP4);
-        Group(go, p.toggle1, p.toggle2);
+        (p.toggle1, p.toggle2) = Pair(go, "Computer2P", p.OnP2, "Computer4P", p.OnP4);
         p.colorToggle1 = Ui.Toggle("ComputerColor1", go, false, p.OnColor1);
         p.colorToggle2 = Ui.Toggle("ComputerColor2", go, false, p.OnColor2);
         p.colorToggle3 = Ui.Toggle("ComputerColor3", go, false, p.OnColor3);
         p.colorToggle4 = Ui.Toggle("ComputerColor4", go, false, p.OnColor4);
         Group(go, p.colorToggle1, p.colorToggle2, p.colorToggle3, p.colorToggle4);
-        p.classicToggle = Ui.Toggle("ComputerClassic", go, false, p.OnClassicMode);
-        p.QuickTogle = Ui.Toggle("ComputerQuick", go, false, p.OnQuickMode);
-        Group(go, p.classicToggle, p.QuickTogle);
+        (p.classicToggle, p.QuickTogle) = Pair(go, "ComputerClassic", p.OnClassicMode, "ComputerQuick", p.OnQuickMode);
         Ui.Button("ComputerPlay", go, p.OnPlay, "Play");
         Ui.Button("ComputerStore", go, p.OnStore, "Store");
         Ui.Button("ComputerBack", go, p.OnBack, "Back");
@@ -81,12 +78,8 @@ public static class MenuScene
         var go = Ui.Obj("LocalSelection", canvas, false);
         var p = go.AddComponent<LocalSelection>();
         Ui.Text("LocalTitle", go, "Local Multiplayer");
-        p.toggle1 = Ui.Toggle("Local2P", go, false, p.OnP2);
-        p.toggle2 = Ui.Toggle("Local4P", go, false, p.OnP4);
-        Group(go, p.toggle1, p.toggle2);
-        p.toggleClassic = Ui.Toggle("LocalClassic", go, false, p.OnClassicMode);
-        p.toggleQuick = Ui.Toggle("LocalQuick", go, false, p.OnQuickMode);
-        Group(go, p.toggleClassic, p.toggleQuick);
+        (p.toggle1, p.toggle2) = Pair(go, "Local2P", p.OnP2, "Local4P", p.OnP4);
+        (p.toggleClassic, p.toggleQuick) = Pair(go, "LocalClassic", p.OnClassicMode, "LocalQuick", p.OnQuickMode);
         p.playerRotateAnim = Ui.Obj("LocalPlayers", go);
         p.playerRotateAnim.AddComponent<Animator>();
         p.playerName = new InputField[4];
@@ -105,12 +98,8 @@ public static class MenuScene
         var go = Ui.Obj("PlayerSelection", canvas, false);
         var p = go.AddComponent<PlayerSelection>();
         Ui.Text("OnlineTitle", go, "Online");
-        p.toggle1 = Ui.Toggle("Online2P", go, false, p.OnP2);
-        p.toggle2 = Ui.Toggle("Online4P", go, false, p.OnP4);
-        Group(go, p.toggle1, p.toggle2);
-        p.toggleClassic = Ui.Toggle("OnlineClassic", go, false, p.OnClassicMode);
-        p.toggleQuick = Ui.Toggle("OnlineQuick", go, false, p.OnQuickMode);
-        Group(go, p.toggleClassic, p.toggleQuick);
+        (p.toggle1, p.toggle2) = Pair(go, "Online2P", p.OnP2, "Online4P", p.OnP4);
+        (p.toggleClassic, p.toggleQuick) = Pair(go, "OnlineClassic", p.OnClassicMode, "OnlineQuick", p.OnQuickMode);
         p.coinsText = Ui.Text("OnlineCoins", go);
         p.entryText = Ui.Text("OnlineEntry", go);
         p.winText = Ui.Text("OnlineWin", go);
@@ -128,18 +117,12 @@ public static class MenuScene
         var p = go.AddComponent<PlayWithFriendsPanel>();
         Ui.Text("FriendsTitle", go, "Play with friends");
         p.coinsText = Ui.Text("FriendsCoins", go);
-        p.toggleCreate = Ui.Toggle("FriendsCreateTab", go, false, p.OnCreateToggle);
-        p.toggleJoin = Ui.Toggle("FriendsJoinTab", go, false, p.OnjoinToggle);
-        Group(go, p.toggleCreate, p.toggleJoin);
+        (p.toggleCreate, p.toggleJoin) = Pair(go, "FriendsCreateTab", p.OnCreateToggle, "FriendsJoinTab", p.OnjoinToggle);
         var create = Ui.Obj("FriendsCreatePage", go);
         var join = Ui.Obj("FriendsJoinPage", go, false);
         p.tabs = new[] { create, join };
-        p.toggle2P = Ui.Toggle("Friends2P", create, false, p.OnP2);
-        p.toggle4P = Ui.Toggle("Friends4P", create, false, p.OnP4);
-        Group(create, p.toggle2P, p.toggle4P);
-        p.toggleClassic = Ui.Toggle("FriendsClassic", create, false, p.OnClassicMode);
-        p.toggleQuick = Ui.Toggle("FriendsQuick", create, false, p.OnQuickMode);
-        Group(create, p.toggleClassic, p.toggleQuick);
+        (p.toggle2P, p.toggle4P) = Pair(create, "Friends2P", p.OnP2, "Friends4P", p.OnP4);
+        (p.toggleClassic, p.toggleQuick) = Pair(create, "FriendsClassic", p.OnClassicMode, "FriendsQuick", p.OnQuickMode);
         p.entryText = Ui.Text("FriendsEntry", create);
         p.winText = Ui.Text("FriendsWin", create);
         Ui.Button("FriendsSub", create, p.OnSubButton, "-");
@@ -237,9 +220,7 @@ public static class MenuScene
     {
         var go = Ui.Obj("HelpTutorial", canvas, false);
         var p = go.AddComponent<HelpTutorial>();
-        p.toggle1 = Ui.Toggle("ClassicHelpTab", go, false, p.OnClassicHelp);
-        p.toggle2 = Ui.Toggle("QuickHelpTab", go, false, p.OnQuickHelp);
-        Group(go, p.toggle1, p.toggle2);
+        (p.toggle1, p.toggle2) = Pair(go, "ClassicHelpTab", p.OnClassicHelp, "QuickHelpTab", p.OnQuickHelp);
         p.modes = new[] { Ui.Obj("ClassicHelp", go), Ui.Obj("QuickHelp", go, false) };
         Ui.Text("ClassicHelpText", p.modes[0], "Classic: bring all four pawns home; a six brings a pawn out.");
         Ui.Text("QuickHelpText", p.modes[1], "Quick: the first pawn home wins.");
@@ -248,6 +229,14 @@ public static class MenuScene
     }
 
     static TextMeshProUGUI Tmp(string name, GameObject parent) => Ui.Obj(name, parent).AddComponent<TextMeshProUGUI>();
+
+    // Two toggles in one group: a panel's player count, mode or tab
+    static (Toggle, Toggle) Pair(GameObject parent, string a, UnityAction<bool> onA, string b, UnityAction<bool> onB)
+    {
+        Toggle ta = Ui.Toggle(a, parent, false, onA), tb = Ui.Toggle(b, parent, false, onB);
+        Group(parent, ta, tb);
+        return (ta, tb);
+    }
 
     static void Group(GameObject parent, params Toggle[] toggles)
     {
