@@ -59,7 +59,6 @@ public static class MenuScene
     {
         var go = Ui.Obj("ComputerSelection", canvas, false);
         var p = go.AddComponent<ComputerSelection>();
-        Ui.Text("ComputerTitle", go, "VS Computer");
         (p.toggle1, p.toggle2) = Pair(go, "Computer2P", p.OnP2, "Computer4P", p.OnP4);
         p.colorToggle1 = Ui.Toggle("ComputerColor1", go, false, p.OnColor1);
         p.colorToggle2 = Ui.Toggle("ComputerColor2", go, false, p.OnColor2);
@@ -77,7 +76,6 @@ public static class MenuScene
     {
         var go = Ui.Obj("LocalSelection", canvas, false);
         var p = go.AddComponent<LocalSelection>();
-        Ui.Text("LocalTitle", go, "Local Multiplayer");
         (p.toggle1, p.toggle2) = Pair(go, "Local2P", p.OnP2, "Local4P", p.OnP4);
         (p.toggleClassic, p.toggleQuick) = Pair(go, "LocalClassic", p.OnClassicMode, "LocalQuick", p.OnQuickMode);
         p.playerRotateAnim = Ui.Obj("LocalPlayers", go);
@@ -97,7 +95,6 @@ public static class MenuScene
     {
         var go = Ui.Obj("PlayerSelection", canvas, false);
         var p = go.AddComponent<PlayerSelection>();
-        Ui.Text("OnlineTitle", go, "Online");
         (p.toggle1, p.toggle2) = Pair(go, "Online2P", p.OnP2, "Online4P", p.OnP4);
         (p.toggleClassic, p.toggleQuick) = Pair(go, "OnlineClassic", p.OnClassicMode, "OnlineQuick", p.OnQuickMode);
         p.coinsText = Ui.Text("OnlineCoins", go);
@@ -115,7 +112,6 @@ public static class MenuScene
     {
         var go = Ui.Obj("PlayWithFriendsPanel", canvas, false);
         var p = go.AddComponent<PlayWithFriendsPanel>();
-        Ui.Text("FriendsTitle", go, "Play with friends");
         p.coinsText = Ui.Text("FriendsCoins", go);
         (p.toggleCreate, p.toggleJoin) = Pair(go, "FriendsCreateTab", p.OnCreateToggle, "FriendsJoinTab", p.OnjoinToggle);
         var create = Ui.Obj("FriendsCreatePage", go);
@@ -166,7 +162,6 @@ public static class MenuScene
     {
         var go = Ui.Obj("Settings", canvas, false);
         var p = go.AddComponent<Settings>();
-        Ui.Text("SettingsTitle", go, "Settings");
         p.SoundImages = new[] { Ui.Blank("SoundOn"), Ui.Blank("SoundOff") };
         p.MusicImages = new[] { Ui.Blank("MusicOn"), Ui.Blank("MusicOff") };
         p.SoundIcon = Ui.Image("SoundIcon", Ui.Button("SoundButton", go, p.OnSound, "Sound").gameObject);
