@@ -26,15 +26,15 @@ public static class GamePlayScene
 
         gc.ColorId = new[] { new Color(0.9f, 0.1f, 0.1f, 1), new Color(0.1f, 0.7f, 0.1f, 1), new Color(0.95f, 0.8f, 0.1f, 1), new Color(0.1f, 0.3f, 0.9f, 1) };
         gc.diceImg = new Sprite[6];
-        for (int i = 0; i < 6; i++) gc.diceImg[i] = Sp("Dice" + (i + 1));
+        for (int i = 0; i < 6; i++) gc.diceImg[i] = Ui.Blank("Dice" + (i + 1));
         gc.profImageGame = new Sprite[8];
-        for (int i = 0; i < 8; i++) gc.profImageGame[i] = Sp("Avatar" + i);
-        for (int i = 0; i < 10; i++) gc.botImages.Add(Sp("Bot" + i));
-        gc.LocalImage = Sp("Local");
-        gc.ComputerImage = Sp("Computer");
-        gc.SoundImages = new[] { Sp("SoundOn"), Sp("SoundOff") };
+        for (int i = 0; i < 8; i++) gc.profImageGame[i] = Ui.Blank("Avatar" + i);
+        for (int i = 0; i < 10; i++) gc.botImages.Add(Ui.Blank("Bot" + i));
+        gc.LocalImage = Ui.Blank("Local");
+        gc.ComputerImage = Ui.Blank("Computer");
+        gc.SoundImages = new[] { Ui.Blank("SoundOn"), Ui.Blank("SoundOff") };
         gc.spacings = new Vector2[0];
-        var defaultDice = Sp("DiceDefault");
+        var defaultDice = Ui.Blank("DiceDefault");
 
         // The screen around the board: per corner the player's avatar frame (child 0: avatar, level, fill bar), name, dots, chat
         // message (on the canvas, shown whoever sits where) and dice (child 0: the dice, child 1: the arrow pointing at it)
@@ -217,8 +217,6 @@ public static class GamePlayScene
         t.tileType = type;
         return t;
     }
-
-    static Sprite Sp(string name) => new Sprite { name = name };
 
     static TextMeshProUGUI Tmp(string name, GameObject parent, string text)
     {
