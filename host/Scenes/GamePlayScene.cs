@@ -33,7 +33,6 @@ public static class GamePlayScene
         gc.LocalImage = Ui.Blank("Local");
         gc.ComputerImage = Ui.Blank("Computer");
         gc.SoundImages = new[] { Ui.Blank("SoundOn"), Ui.Blank("SoundOff") };
-        gc.spacings = new Vector2[0];
         var defaultDice = Ui.Blank("DiceDefault");
 
         // The screen around the board: per corner the player's avatar frame (child 0: avatar, level, fill bar), name, dots, chat
@@ -174,7 +173,6 @@ public static class GamePlayScene
         gc.waitingpanel = Ui.Text("WaitingText", gc.waitingPanel, "Waiting for players...");
         gc.disconnectPanel = Ui.Obj("DisconnectPanel", canvas, false);
         Ui.Text("DisconnectText", gc.disconnectPanel, "Opponent left the game");
-        gc.gameOverPanellocal = Ui.Obj("GameOverLocal", canvas, false);
 
         // Game over: the ranking, one row per place (name, avatar, result, medal, reward), Home and Restart
         var over = gc.gameOverPanel = Ui.Obj("GameOverPanel", canvas, false);
