@@ -122,9 +122,8 @@ public static class GamePlayScene
             glow.color = gc.ColorId[k];
             glow.gameObject.AddComponent<Animator>().enabled = false;
             player.GlowAnim = glow.gameObject;
-            player.glow = Ui.Image(c + "Light", glow.gameObject).gameObject;
+            Ui.Image(c + "Light", glow.gameObject);
             Ui.Image(c + "Crown", glow.gameObject);
-            player.arrowHighlight = Ui.Obj(c + "Arrow", glow.gameObject, false);
             player.dice = gc.Dice[k].GetComponent<Image>();
             player.defaultDice = defaultDice;
             player.fillBar = gc.fillBar[k];
@@ -170,7 +169,7 @@ public static class GamePlayScene
         gc.gsp = Ui.Obj("GameSelection", canvas, false);
         gc.playWithFirendsPanel = Ui.Obj("PlayWithFriends", canvas, false);
         gc.waitingPanel = Ui.Obj("WaitingPanel", canvas, false);
-        gc.waitingpanel = Ui.Text("WaitingText", gc.waitingPanel, "Waiting for players...");
+        Ui.Text("WaitingText", gc.waitingPanel, "Waiting for players...");
         gc.disconnectPanel = Ui.Obj("DisconnectPanel", canvas, false);
         Ui.Text("DisconnectText", gc.disconnectPanel, "Opponent left the game");
 

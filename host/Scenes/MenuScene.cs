@@ -18,8 +18,8 @@ public static class MenuScene
 
         // The main menu
         var menu = Ui.Obj("Menu", canvas).AddComponent<Menu>();
-        var gm = Ui.Obj("GM", canvas).AddComponent<GM>();
-        menu.coinsText = gm.coinsMenu = mc.CoinCountMenu = Ui.Text("MenuCoins", canvas);
+        Ui.Obj("GM", canvas).AddComponent<GM>();
+        menu.coinsText = mc.CoinCountMenu = Ui.Text("MenuCoins", canvas);
         menu.playerName = mc.PlayerNameMenu = Ui.Text("MenuName", canvas);
         mc.profImgmenu = Ui.Image("MenuAvatar", canvas);
         menu.Leveltext = Ui.Text("MenuLevel", canvas);
@@ -46,7 +46,7 @@ public static class MenuScene
         mc.CoinCountStore = store.transform.Find("StoreCoins").GetComponent<Text>();
         mc.NoAdsStore = store.transform.Find("NoAds").gameObject;
 
-        gm.settingsPanel = menu.SettingsPanel = Settings(canvas, mc);
+        menu.SettingsPanel = Settings(canvas, mc);
         menu.ProfilePanel = Profile(canvas, mc);
         mc.tutorialPanel = Help(canvas);
         mc.FbWait = Ui.Obj("FbWait", canvas, false);
@@ -82,8 +82,6 @@ public static class MenuScene
         p.playerRotateAnim.AddComponent<Animator>();
         p.playerName = new InputField[4];
         for (int i = 0; i < 4; i++) p.playerName[i] = Ui.Input("LocalName" + (i + 1), p.playerRotateAnim);
-        p.playerName1 = p.playerName[0]; p.playerName2 = p.playerName[1];
-        p.playerName3 = p.playerName[2]; p.playerName4 = p.playerName[3];
         p.playerNameDefault = new[] { "Player1", "Player2", "Player3", "Player4" };
         Ui.Button("LocalRotate", go, p.OnRotatePlayerSelection, "Rotate");
         Ui.Button("LocalPlay", go, p.OnPlay, "Play");
@@ -146,9 +144,7 @@ public static class MenuScene
             names[i] = Ui.Text("MatchName" + (i + 1), p.players[i], i == 0 ? "" : "Waiting...");
         }
         p.player1Image = p.players[0].transform.GetChild(0).GetComponent<Image>();
-        p.player1Text = p.myname = names[0];
-        p.player2Image = p.players[2].transform.GetChild(0).GetComponent<Image>();
-        p.player2Text = names[2];
+        p.myname = names[0];
         mc.playerNamesOnline = new[] { names[2], names[1], names[3] };    // the opponent of two players sits across
         p.timerObj = Ui.Obj("MatchTimer", go);
         p.timerText = Ui.Text("MatchTimerText", p.timerObj);
