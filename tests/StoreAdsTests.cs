@@ -141,7 +141,7 @@ public class StoreAdsTests
         Assert.Equal(1, Count("UnityAds: rewardedVideo shown"));
         Assert.Equal(500, DB.Instance.coins);
         game.Wait(3);
-        Assert.Null(game.Find("DailyReward"));
+        Assert.Null(game.Find("DailyRewardTitle"));
         Assert.Equal("500", game.Find("MenuCoins").GetComponent<Text>().text);
     }
 }
