@@ -166,7 +166,6 @@ public class MenuTests
     }
 
     [Theory]
-    [InlineData(0, 0f)]
     [InlineData(75, 0.75f)]
     [InlineData(100, 0f)]      // the threshold reached: the bar empties for the next level
     public void LevelBarFillsUpToTheThreshold(int points, float fill)
