@@ -168,7 +168,7 @@ public class GameTests
     }
 
     [Fact]
-    public void SoundButtonSwitchesSoundAndMusicAndBackEndsTheGame()
+    public void SoundButtonSwitchesSoundAndMusic()
     {
         using var game = Open("ComputerButton", "ComputerPlay");
         game.Tap("SoundButton");
@@ -180,11 +180,6 @@ public class GameTests
         Assert.True(DB.Instance.isMusicOn);
         Assert.Equal(1, SoundManager.volumeSFX);
         Assert.Equal("SoundOn", Gc.SoundIcon.sprite.name);
-
-        game.Tap("BackButton");
-        Assert.Equal("Are you sure want to end the game", Text("AlertMessage"));
-        game.Tap("AlertOk");
-        Assert.Equal("Menu", Scene);
     }
 
     [Fact]

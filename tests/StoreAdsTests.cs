@@ -123,7 +123,7 @@ public class StoreAdsTests
         Assert.Null(game.Find("Alert"));
         game.Tap("BackButton");
         game.Tap("AlertOk");
-        Assert.True(game.Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu", 2));
+        Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         game.Wait(0.1f);
         Assert.Equal(1, Count("AudienceNetwork: interstitial YOUR_INTERSTITIAL_PLACEMENT_ID shown"));
         Assert.False(DB.Instance.ExitInterAd);
