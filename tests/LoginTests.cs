@@ -18,18 +18,6 @@ public class LoginTests
 
     static string Text(Game game, string name) => game.Find(name).GetComponent<Text>().text;
 
-    [Fact]
-    public void FirstScreenStartsWithBothLoginsReady()
-    {
-        using var game = Game.Start(scene: "DataDownload");
-        game.Wait(0.5f);
-        Assert.Empty(Engine.exceptions);
-        Assert.DoesNotContain(Engine.log, line => line.StartsWith("Exception"));
-        Assert.True(game.Find("GuestButton").GetComponent<Button>().interactable);
-        Assert.True(game.Find("FacebookButton").GetComponent<Button>().interactable);
-        Assert.Null(game.Find("LoadingBar"));
-    }
-
     // First start: 404, a new guest is saved and loaded, the name cut to eight letters; the next start logs in by
     // itself, and with the store unreachable (another error than 404) it still goes to the menu with the kept data.
     [Fact]
@@ -60,10 +48,17 @@ public class LoginTests
         }
     }
 
+    // The first screen starts with both logins ready; with the terms off, the guest button does nothing.
     [Fact]
-    public void WithTheTermsOffTheGuestButtonDoesNothing()
+    public void FirstScreenStartsWithBothLoginsReadyAndWithTheTermsOffTheGuestButtonDoesNothing()
     {
         using var game = Game.Start(device: "device1");
+        game.Wait(0.5f);
+        Assert.Empty(Engine.exceptions);
+        Assert.DoesNotContain(Engine.log, line => line.StartsWith("Exception"));
+        Assert.True(game.Find("GuestButton").GetComponent<Button>().interactable);
+        Assert.True(game.Find("FacebookButton").GetComponent<Button>().interactable);
+        Assert.Null(game.Find("LoadingBar"));
         game.Tap("TermsToggle");
         game.Tap("GuestButton");
         game.Wait(1);
