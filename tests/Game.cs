@@ -37,7 +37,6 @@ public sealed class Game : IDisposable
     public void Wait(float seconds) => Engine.Run(seconds);
     public bool Until(Func<bool> done, float maxSeconds = 30) => Engine.RunUntil(done, maxSeconds);
     public GameObject Find(string name) => GameObject.Find(name);
-    public string Show() => Commands.Show();
 
     public void Dispose()
     {
