@@ -61,31 +61,28 @@ public sealed class StandInServer : IDisposable
         var request = context.Request;
         string path = request.Url.AbsolutePath;
         string body = null;
-        lock (records)
+        if (request.HttpMethod == "POST" && path == "/api/store/save")
         {
-            if (request.HttpMethod == "POST" && path == "/api/store/save")
+            var buffer = new byte[MaxBody + 1];
+            int length = 0, read;
+            while (length <= MaxBody && (read = request.InputStream.Read(buffer, length, buffer.Length - length)) > 0)
+                length += read;
+            var form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(buffer, 0, length));
+            string id = form["deviceId"];
+            if (length > MaxBody || string.IsNullOrEmpty(id) || (!records.ContainsKey(id) && records.Count >= MaxRecords))
             {
-                var buffer = new byte[MaxBody + 1];
-                int length = 0, read;
-                while (length <= MaxBody && (read = request.InputStream.Read(buffer, length, buffer.Length - length)) > 0)
-                    length += read;
-                var form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(buffer, 0, length));
-                string id = form["deviceId"];
-                if (length > MaxBody || string.IsNullOrEmpty(id) || (!records.ContainsKey(id) && records.Count >= MaxRecords))
-                {
-                    context.Response.StatusCode = 400;
-                    return;
-                }
-                if (!records.TryGetValue(id, out var record))
-                    records[id] = record = new Dictionary<string, string>();
-                foreach (string key in form.AllKeys)
-                    if (key != null) record[key] = form[key];
-                body = "{\"status\":\"saved\"}";
+                context.Response.StatusCode = 400;
+                return;
             }
-            else if (request.HttpMethod == "GET" && path.StartsWith("/api/store/get/")
-                && records.TryGetValue(Uri.UnescapeDataString(path.Substring(15)), out var found))
-                body = JsonSerializer.Serialize(found);
+            if (!records.TryGetValue(id, out var record))
+                records[id] = record = new Dictionary<string, string>();
+            foreach (string key in form.AllKeys)
+                if (key != null) record[key] = form[key];
+            body = "{\"status\":\"saved\"}";
         }
+        else if (request.HttpMethod == "GET" && path.StartsWith("/api/store/get/")
+            && records.TryGetValue(Uri.UnescapeDataString(path.Substring(15)), out var found))
+            body = JsonSerializer.Serialize(found);
         if (body == null)
         {
             context.Response.StatusCode = 404;
