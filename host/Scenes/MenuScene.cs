@@ -10,7 +10,7 @@ public static class MenuScene
     public static void Build()
     {
         var mc = Ui.Obj("MenuController").AddComponent<MenuController>();
-        var fb = Ui.Obj("FBscript").AddComponent<FBscript>();
+        Ui.Obj("FBscript").AddComponent<FBscript>();
         var canvas = Ui.Obj("Canvas");
         Ui.Obj("CanvasTop");
         mc.profImage = new Sprite[8];
