@@ -71,10 +71,12 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour m in Running().OfType<MonoBehaviour>())
             {
-                foreach (Coroutine c in m.routines.ToList()) if (!c.done && c.Ready()) c.Step();
+                // copies by ToArray, which makes none of an empty list: most behaviours have nothing waiting
+                foreach (Coroutine c in m.routines.ToArray()) if (!c.done && c.Ready()) c.Step();
                 m.routines.RemoveAll(c => c.done);
-                foreach (var due in m.invokes.Where(i => i.Value <= Time.time).ToList())
+                foreach (var due in m.invokes.ToArray())
                 {
+                    if (due.Value > Time.time) continue;
                     m.invokes.Remove(due);
                     if (!m.destroyed) Call(m, due.Key, true);
                 }
