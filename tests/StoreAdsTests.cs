@@ -123,7 +123,7 @@ public class StoreAdsTests
         Assert.Null(game.Find("Alert"));
         game.Tap("BackButton");
         game.Tap("AlertOk");
-        Assert.True(game.Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu", 2));
+        Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         game.Wait(0.1f);
         Assert.Equal(1, Count("AudienceNetwork: interstitial YOUR_INTERSTITIAL_PLACEMENT_ID shown"));
         Assert.False(DB.Instance.ExitInterAd);
@@ -141,7 +141,7 @@ public class StoreAdsTests
         Assert.Equal(1, Count("UnityAds: rewardedVideo shown"));
         Assert.Equal(500, DB.Instance.coins);
         game.Wait(3);
-        Assert.Null(game.Find("DailyReward"));
+        Assert.Null(game.Find("DailyRewardTitle"));
         Assert.Equal("500", game.Find("MenuCoins").GetComponent<Text>().text);
     }
 }

@@ -26,15 +26,14 @@ public static class GamePlayScene
 
         gc.ColorId = new[] { new Color(0.9f, 0.1f, 0.1f, 1), new Color(0.1f, 0.7f, 0.1f, 1), new Color(0.95f, 0.8f, 0.1f, 1), new Color(0.1f, 0.3f, 0.9f, 1) };
         gc.diceImg = new Sprite[6];
-        for (int i = 0; i < 6; i++) gc.diceImg[i] = Sp("Dice" + (i + 1));
+        for (int i = 0; i < 6; i++) gc.diceImg[i] = Ui.Blank("Dice" + (i + 1));
         gc.profImageGame = new Sprite[8];
-        for (int i = 0; i < 8; i++) gc.profImageGame[i] = Sp("Avatar" + i);
-        for (int i = 0; i < 10; i++) gc.botImages.Add(Sp("Bot" + i));
-        gc.LocalImage = Sp("Local");
-        gc.ComputerImage = Sp("Computer");
-        gc.SoundImages = new[] { Sp("SoundOn"), Sp("SoundOff") };
-        gc.spacings = new Vector2[0];
-        var defaultDice = Sp("DiceDefault");
+        for (int i = 0; i < 8; i++) gc.profImageGame[i] = Ui.Blank("Avatar" + i);
+        for (int i = 0; i < 10; i++) gc.botImages.Add(Ui.Blank("Bot" + i));
+        gc.LocalImage = Ui.Blank("Local");
+        gc.ComputerImage = Ui.Blank("Computer");
+        gc.SoundImages = new[] { Ui.Blank("SoundOn"), Ui.Blank("SoundOff") };
+        var defaultDice = Ui.Blank("DiceDefault");
 
         // The screen around the board: per corner the player's avatar frame (child 0: avatar, level, fill bar), name, dots, chat
         // message (on the canvas, shown whoever sits where) and dice (child 0: the dice, child 1: the arrow pointing at it)
@@ -123,9 +122,8 @@ public static class GamePlayScene
             glow.color = gc.ColorId[k];
             glow.gameObject.AddComponent<Animator>().enabled = false;
             player.GlowAnim = glow.gameObject;
-            player.glow = Ui.Image(c + "Light", glow.gameObject).gameObject;
+            Ui.Image(c + "Light", glow.gameObject);
             Ui.Image(c + "Crown", glow.gameObject);
-            player.arrowHighlight = Ui.Obj(c + "Arrow", glow.gameObject, false);
             player.dice = gc.Dice[k].GetComponent<Image>();
             player.defaultDice = defaultDice;
             player.fillBar = gc.fillBar[k];
@@ -171,10 +169,9 @@ public static class GamePlayScene
         gc.gsp = Ui.Obj("GameSelection", canvas, false);
         gc.playWithFirendsPanel = Ui.Obj("PlayWithFriends", canvas, false);
         gc.waitingPanel = Ui.Obj("WaitingPanel", canvas, false);
-        gc.waitingpanel = Ui.Text("WaitingText", gc.waitingPanel, "Waiting for players...");
+        Ui.Text("WaitingText", gc.waitingPanel, "Waiting for players...");
         gc.disconnectPanel = Ui.Obj("DisconnectPanel", canvas, false);
         Ui.Text("DisconnectText", gc.disconnectPanel, "Opponent left the game");
-        gc.gameOverPanellocal = Ui.Obj("GameOverLocal", canvas, false);
 
         // Game over: the ranking, one row per place (name, avatar, result, medal, reward), Home and Restart
         var over = gc.gameOverPanel = Ui.Obj("GameOverPanel", canvas, false);
@@ -217,8 +214,6 @@ public static class GamePlayScene
         t.tileType = type;
         return t;
     }
-
-    static Sprite Sp(string name) => new Sprite { name = name };
 
     static TextMeshProUGUI Tmp(string name, GameObject parent, string text)
     {
