@@ -79,7 +79,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => (c as Object) != null); }
-        public T[] GetComponents<T>() { return components.OfType<T>().Where(c => (c as Object) != null).ToArray(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -89,7 +88,7 @@ namespace UnityEngine
         static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
             if (!includeInactive && !go.activeInHierarchy) return;
-            found.AddRange(go.GetComponents<T>());
+            found.AddRange(go.components.OfType<T>().Where(c => (c as Object) != null));
             foreach (Transform child in go.transform) Collect(child.gameObject, includeInactive, found);
         }
 
