@@ -217,7 +217,7 @@ namespace UnityEngine
             Debug.Write("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
-        public static void Invoke(Action callback)
+        internal static void Invoke(Action callback)
         {
             try { callback(); }
             catch (Exception e) { Exception(e); }
