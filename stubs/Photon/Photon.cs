@@ -123,7 +123,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 return false;
             }
             State = ClientState.ConnectingToMasterserver;
-            loadBalancingPeer.Send(new JsonObject { ["op"] = "hello" });
             return true;
         }
 

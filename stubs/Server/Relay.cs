@@ -1,7 +1,7 @@
 // Stand-in for the Photon cloud: the room relay of the game's server. Loopback TCP, one JSON object per line.
-// Client to relay: {"op":"hello"} | {"op":"create","room","max","visible","nick"} | {"op":"join","room","nick"} |
+// Client to relay: {"op":"create","room","max","visible","nick"} | {"op":"join","room","nick"} |
 // {"op":"random","max","nick"} | {"op":"leave"} | {"op":"set","open","visible","props"} | {"op":"event","code","data"}.
-// Relay to client: {"ev":"welcome"} | {"ev":"joined","op","room","actor","max","players","props"} | {"ev":"error","op","msg"} |
+// Relay to client: {"ev":"welcome"} (on connecting) | {"ev":"joined","op","room","actor","max","players","props"} | {"ev":"error","op","msg"} |
 // {"ev":"left"} | {"ev":"join","actor","nick"} | {"ev":"leave","actor"} | {"ev":"props","props"} | {"ev":"event","code","data"}.
 using System.Net;
 using System.Net.Sockets;
@@ -56,6 +56,7 @@ public sealed class Relay : IDisposable
 
     void Serve(Peer peer)
     {
+        Send(peer, new JsonObject { ["ev"] = "welcome" });
         try
         {
             var reader = new StreamReader(peer.tcp.GetStream(), Encoding.UTF8);
@@ -80,9 +81,6 @@ public sealed class Relay : IDisposable
         Room room = peer.room;
         switch (op)
         {
-            case "hello":
-                Send(peer, new JsonObject { ["ev"] = "welcome" });
-                break;
             case "create":
                 string name = (string)msg["room"] ?? Guid.NewGuid().ToString("N");
                 if (rooms.ContainsKey(name)) Error(peer, op, "A game with this name exists");
