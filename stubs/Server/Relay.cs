@@ -50,8 +50,7 @@ public sealed class Relay : IDisposable
                 new Thread(() => Serve(peer)) { IsBackground = true, Name = "Relay peer" }.Start();
             }
         }
-        catch (SocketException) { }
-        catch (ObjectDisposedException) { }
+        catch (Exception) { }                                               // the listener stopped (between two accepts, too)
     }
 
     void Serve(Peer peer)
