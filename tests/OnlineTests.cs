@@ -36,13 +36,17 @@ public class OnlineTests : IDisposable
             process.BeginOutputReadLine();
             new Thread(() =>
             {
-                while (!process.HasExited)
-                    lock (output)
-                    {
-                        int before = waits;
-                        Do("wait 0.5", "?");
-                        while (waits == before && !process.HasExited) Monitor.Wait(output, 100);
-                    }
+                try
+                {
+                    while (!process.HasExited)
+                        lock (output)
+                        {
+                            int before = waits;
+                            Do("wait 0.5", "?");
+                            while (waits == before && !process.HasExited) Monitor.Wait(output, 100);
+                        }
+                }
+                catch (IOException) { }                                     // the peer was stopped while it was told to wait
             }) { IsBackground = true }.Start();
             Do("tap GuestButton");
             Assert.True(Until(() => Show().StartsWith("scene Menu")));
