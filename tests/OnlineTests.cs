@@ -9,7 +9,7 @@ using Xunit;
 // and data, fed commands on standard input; both run at Speed game seconds per wall second on the test's server.
 public class OnlineTests : IDisposable
 {
-    const float Speed = 5;
+    const float Speed = 3;
 
     public void Dispose() { Engine.speed = 0; }
 
