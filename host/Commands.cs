@@ -47,7 +47,7 @@ public static class Commands
         return "";
     }
 
-    // The active objects' texts, toggles, buttons and each pawn's tile, in the order of the hierarchy.
+    // The active objects' texts, toggles, input fields, buttons and each pawn's tile, in the order of the hierarchy.
     public static string Show()
     {
         var screen = new StringBuilder("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "\n");
@@ -65,6 +65,7 @@ public static class Commands
         Pointer pawn = go.GetComponent<Pointer>();
         if (text != null && text.enabled && !string.IsNullOrWhiteSpace(text.text)) screen.AppendLine("  " + go.name + ": " + text.text.Replace("\n", " / "));
         if (toggle != null) screen.AppendLine("  " + go.name + (toggle.isOn ? " [x]" : " [ ]") + (toggle.interactable ? "" : " (off)"));
+        if (go.GetComponent<InputField>() is InputField field) screen.AppendLine("  " + go.name + " <" + field.text + ">");
         if (button != null && button.enabled) screen.AppendLine("  [" + go.name + "]" + (button.interactable ? "" : " (off)"));
         if (pawn != null)
         {

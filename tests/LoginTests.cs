@@ -151,10 +151,11 @@ public class LoginTests
         game.Tap("FacebookButton");
         Assert.True(game.Until(() => In("Menu"), 5));
         Engine.log.Clear();
-        FBscript.Instance.PostScore();
-        FBscript.Instance.Share();
-        FBscript.Instance.Invite();
-        FBscript.Instance.ShareWithUsers();
+        game.Tap("SettingsButton");
+        game.Tap("PostScoreButton");
+        game.Tap("ShareButton");
+        game.Tap("InviteButton");
+        game.Tap("ChallengeButton");
         Assert.Equal(new[] { "Facebook: {\"success\":true}", "Facebook: {\"id\":\"" + FacebookManager.Instance.facebookId + "_1\"}" },
             Engine.log.GetRange(0, 2));
         Assert.Equal(2, Engine.log.FindAll(line => line.StartsWith("Facebook: {\"request\"")).Count);

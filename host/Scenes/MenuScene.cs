@@ -10,7 +10,7 @@ public static class MenuScene
     public static void Build()
     {
         var mc = Ui.Obj("MenuController").AddComponent<MenuController>();
-        Ui.Obj("FBscript").AddComponent<FBscript>();
+        var fb = Ui.Obj("FBscript").AddComponent<FBscript>();
         var canvas = Ui.Obj("Canvas");
         Ui.Obj("CanvasTop");
         mc.profImage = new Sprite[8];
@@ -46,7 +46,7 @@ public static class MenuScene
         mc.CoinCountStore = store.transform.Find("StoreCoins").GetComponent<Text>();
         mc.NoAdsStore = store.transform.Find("NoAds").gameObject;
 
-        menu.SettingsPanel = Settings(canvas, mc);
+        menu.SettingsPanel = Settings(canvas, mc, fb);
         menu.ProfilePanel = Profile(canvas, mc);
         mc.tutorialPanel = Help(canvas);
         mc.FbWait = Ui.Obj("FbWait", canvas, false);
@@ -154,7 +154,7 @@ public static class MenuScene
         mc.backWaitingPanel = Ui.Button("MatchBack", go, p.OnExit, "Back").gameObject;
     }
 
-    static GameObject Settings(GameObject canvas, MenuController mc)
+    static GameObject Settings(GameObject canvas, MenuController mc, FBscript fb)
     {
         var go = Ui.Obj("Settings", canvas, false);
         var p = go.AddComponent<Settings>();
@@ -168,6 +168,10 @@ public static class MenuScene
         Ui.Button("FeedbackButton", go, p.SendEmail, "Feedback");
         mc.FBLogin = Ui.Button("FbLoginButton", go, p.OnFbLogin, "Facebook login").gameObject;
         mc.FBLogout = Ui.Button("FbLogoutButton", go, p.OnFbLogout, "Facebook logout").gameObject;
+        Ui.Button("ShareButton", go, fb.Share, "Share");
+        Ui.Button("InviteButton", go, fb.Invite, "Invite");
+        Ui.Button("ChallengeButton", go, fb.ShareWithUsers, "Challenge friends");
+        Ui.Button("PostScoreButton", go, fb.PostScore, "Post score");
         Ui.Button("SettingsBack", go, p.OnBack, "Back");
         return go;
     }
