@@ -48,21 +48,21 @@ public class GameTests
     }
 
     // Taps the dice of the player whose turn it is; the roll is set to the given count before the game reads it
-    static void Roll(Game game, int count)
+    internal static void Roll(Game game, int count)
     {
         game.Tap(Dice);
         Gc.currentDiceCount = count;
         game.Wait(1);
     }
 
-    static void Move(Game game, string pawn)
+    internal static void Move(Game game, string pawn)
     {
         game.Tap(pawn);
         game.Wait(3);
     }
 
     // Puts a pawn on a tile as if it had walked there
-    static void Put(string pawn, string tile, int travelled)
+    internal static void Put(string pawn, string tile, int travelled)
     {
         var p = Pawn(pawn);
         var t = GameObject.Find(tile);
@@ -73,7 +73,7 @@ public class GameTests
         p.pointerState = State.INSIDE;
     }
 
-    static void Finish(params string[] pawns)
+    internal static void Finish(params string[] pawns)
     {
         foreach (string pawn in pawns)
         {
@@ -146,6 +146,14 @@ public class GameTests
         game.Tap("RestartButton");
         game.Wait(0.1f);
         Assert.NotNull(game.Find("LocalSelection"));
+    }
+
+    // Back from the panel the colour is the first again, and a rotation starts from it
+    [Fact]
+    public void AReopenedLocalPanelRotatesFromTheFirstColour()
+    {
+        using var game = Open("LocalButton", "LocalRotate", "LocalBack", "LocalButton", "LocalRotate", "LocalPlay");
+        Assert.Equal((GC.PlayerPosition)3, Gc.allPlayers[0].playerPos);
     }
 
     [Fact]

@@ -142,6 +142,20 @@ public class LoginTests
             Assert.Equal("Login Cancelled", Text(game, "AlertMessage"));
             Assert.False(FB.IsLoggedIn);
         }
+        // The store unreachable: the first screen goes on to the menu, Settings hides its wait, each saying so
+        using (var game = Game.Start(server: false, device: "device4"))
+        {
+            game.Tap("FacebookButton");
+            Assert.True(game.Until(() => In("Menu"), 5));
+            Assert.Equal("Connection Error !", Text(game, "AlertMessage"));
+        }
+        using (var game = Game.Start(server: false, device: "device4", scene: "Menu"))
+        {
+            game.Tap("SettingsButton");
+            game.Tap("FbLoginButton");
+            Assert.Null(game.Find("FbWait"));
+            Assert.Equal("Connection Error !", Text(game, "AlertMessage"));
+        }
     }
 
     [Fact]

@@ -198,6 +198,7 @@ public class OnlineTests : IDisposable
         bool won = Line(screen, "RankName1") == "Guestd1";
         Assert.Equal(coins - 500 + (won ? 950 : 0), DB.Instance.coins);
         Assert.Equal(peerCoins - 500 + (won ? 0 : 950), int.Parse(Line(screen, "GameOverCoins")));
+        Assert.Equal("Avatar0", game.Find("RankAvatar" + (won ? 1 : 2)).GetComponent<Image>().sprite?.name);   // actor 2: its own row
         Assert.True(Until(() => Client.CurrentRoom == null));                  // the game-over screen left the room
     }
 
@@ -230,6 +231,17 @@ public class OnlineTests : IDisposable
         Assert.Equal(GameController.GameType.VSCOMPUTER, GameController.Instance.gameType);
         Assert.True(DB.Instance.isBot);
         Assert.Equal(coins - 500, DB.Instance.coins);
+
+        // A win against the bot pays as an online win, and the bot keeps its name and picture
+        GameTests.Finish("Red2", "Red3", "Red4");
+        GameTests.Put("Red1", "RedLane5", 56);
+        GameTests.Roll(game, 1);
+        GameTests.Move(game, "Red1");
+        Assert.True(GameController.Instance.gameOverPanel.activeSelf);
+        Assert.Equal(coins - 500 + 950, DB.Instance.coins);
+        Assert.Equal(1, DB.Instance.onlineWinCount);
+        Assert.Equal(GameController.Instance.playerName3.text, Text("RankName2"));
+        Assert.Equal("Bot" + GameController.Instance.botCount, game.Find("RankAvatar2").GetComponent<Image>().sprite.name);
     }
 
     [Fact]

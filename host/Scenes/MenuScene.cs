@@ -235,7 +235,7 @@ public static class MenuScene
 
     static void Group(GameObject parent, params Toggle[] toggles)
     {
-        var g = parent.AddComponent<ToggleGroup>();
+        var g = Ui.Obj("ToggleGroup", parent).AddComponent<ToggleGroup>();    // one ToggleGroup an object, as in Unity
         foreach (var t in toggles) t.group = g;
     }
 }

@@ -25,7 +25,14 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
     public class OperationResponse { public byte OperationCode; public short ReturnCode; public string DebugMessage; }
 
-    public class EventData { public byte Code; public object CustomData; }
+    public static class ParameterCode { public const byte Properties = 251; }
+
+    public class EventData
+    {
+        public byte Code; public object CustomData;
+        internal readonly Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
+        public object this[byte key] { get { Parameters.TryGetValue(key, out object value); return value; } }
+    }
 
     public class RoomOptions { public byte MaxPlayers; public bool IsVisible = true; }
 
@@ -203,7 +210,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
                         var changed = new Hashtable();
                         foreach (var p in msg["props"].AsObject()) CurrentRoom.CustomProperties[p.Key] = changed[p.Key] = Value(p.Value);
                         e.Code = EventCode.PropertiesChanged;
-                        e.CustomData = changed;
+                        e.Parameters[ParameterCode.Properties] = changed;
                     }
                     else { e.Code = (byte)(int)msg["code"]; e.CustomData = Value(msg["data"]); }
                     OnEvent(e);
@@ -211,6 +218,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
             }
         }
 
+        // Service has done the client's own handling (state, room, players) before it calls these
         public virtual void OnOperationResponse(OperationResponse operationResponse) { }
 
         public virtual void OnEvent(EventData photonEvent) { }

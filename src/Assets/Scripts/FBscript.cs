@@ -207,7 +207,7 @@ public class FBscript : MonoBehaviour
     public void FBLoginRep()
     {
         FacebookManager.Instance.GetProfile();
-        if (FacebookManager.Instance.ProfilePic == null)
+        if (FacebookManager.Instance.ProfilePic != null)
         {
 
             DB.Instance.FBLogin = true;
@@ -255,6 +255,10 @@ public class FBscript : MonoBehaviour
 
 			StartCoroutine(CallFBData());
 
+		}
+		else
+		{
+			OnDataError();
 		}
 
         DB.Instance.SaveData();
@@ -410,9 +414,13 @@ public class FBscript : MonoBehaviour
 
 		}
 
-		if (_www.error == "404 Not Found")
+		else if (_www.error == "404 Not Found")
 		{
 			CreateFbFirstData();
+		}
+		else
+		{
+			OnDataError();
 		}
 	}
 
@@ -461,10 +469,28 @@ public class FBscript : MonoBehaviour
 
 		}
 
-		if (_www.error == "404 Not Found")
+		else if (_www.error == "404 Not Found")
 		{
 			SaveServerData();
 		}
+		else
+		{
+			OnDataError();
+		}
 	}
+
+    /*The data could not be fetched: says so, and the menu goes on with the data kept on the device*/
+    void OnDataError()
+    {
+        AdsHelper.Instance.ShowAlert("FACEBOOK", "Connection Error !", null);
+        if ((SceneManager.GetActiveScene().name == "DataDownload"))
+        {
+            SceneManager.LoadScene("Menu");
+        }
+        else
+        {
+            MenuController.Instance.FbWait.SetActive(false);
+        }
+    }
     #endregion
 }

@@ -26,7 +26,6 @@ public class GameOver : MonoBehaviour
             AdsHelper.Instance.ShowRewardedVideo(null, true);
         }
         GameController.Instance.gameStart = false;
-        DB.Instance.isBot = false;
         coinsText.text = DB.Instance.coins.ToString();
         Invoke("LobbyDisConnect", 0.1f);
         if (GameController.Instance.playerCount == GameController.PlayerCount.TWOPLAYERS)
@@ -52,6 +51,7 @@ public class GameOver : MonoBehaviour
         }
 
         nameDisplay();
+        DB.Instance.isBot = false;
         GameController.Instance.ProBar();
     }
     
@@ -139,7 +139,7 @@ public class GameOver : MonoBehaviour
                     playerNamesTemp[0] = DB.Instance.playerNameOnline;
                     playerNamesTemp[1] = GameController.Instance.playerName3.text;
                     playerImgstemp[0] = GameController.Instance.profImageGame[DB.Instance.ProImageCount];
-                    playerImgstemp[1] = GameController.Instance.ComputerImage;
+                    playerImgstemp[1] = GameController.Instance.botImages[GameController.Instance.botCount];
 
                 }
                 else
@@ -147,7 +147,7 @@ public class GameOver : MonoBehaviour
                     playerNamesTemp[0] = "You";
                     playerNamesTemp[1] = "Computer 1";
                     playerImgstemp[0] = GameController.Instance.profImageGame[DB.Instance.ProImageCount];
-                    playerImgstemp[1] = GameController.Instance.botImages[GameController.Instance.botCount];
+                    playerImgstemp[1] = GameController.Instance.ComputerImage;
                 }
                 
                 
@@ -212,7 +212,7 @@ public class GameOver : MonoBehaviour
                     playerNamesTemp[1] = DB.Instance.playerNameOnline;
                     playerNamesTemp[0] = DB.Instance.oppPlayerName[0];
                 }
-                playerImgstemp[0] =  GameController.Instance.profImageGame[DB.Instance.ProImageCount];
+                playerImgstemp[Lobby.Instance.myGameClient.LocalPlayer.ID == 1 ? 0 : 1] =  GameController.Instance.profImageGame[DB.Instance.ProImageCount];
             }
             else
             {

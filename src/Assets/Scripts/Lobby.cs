@@ -118,6 +118,7 @@ public class LudoClient : LoadBalancingClient
 
     public override void OnOperationResponse(OperationResponse operationResponse)
     {
+        base.OnOperationResponse(operationResponse);                                    //The client's own handling: state, room and players
         if (operationResponse.ReturnCode != 0)
         {
             Debug.Log("Photon: " + operationResponse.DebugMessage);
@@ -126,7 +127,7 @@ public class LudoClient : LoadBalancingClient
             else if (operationResponse.OperationCode == OperationCode.JoinGame)            //No open room with a free place has that code
                 MenuController.Instance.friendsWaiting.SetActive(false);
         }
-        else if (operationResponse.OperationCode != OperationCode.Leave)
+        else if (CurrentRoom != null && operationResponse.OperationCode != OperationCode.Leave)
         {
             OnRoomFilling();
         }
@@ -134,6 +135,7 @@ public class LudoClient : LoadBalancingClient
 
     public override void OnEvent(EventData photonEvent)
     {
+        base.OnEvent(photonEvent);
         switch (photonEvent.Code)
         {
             case EventCode.Join:
@@ -144,7 +146,7 @@ public class LudoClient : LoadBalancingClient
                     GameController.Instance.disconnectPanel.SetActive(true);
                 break;
             case EventCode.PropertiesChanged:
-                Hashtable props = (Hashtable)photonEvent.CustomData;
+                Hashtable props = (Hashtable)photonEvent[ParameterCode.Properties];
                 if (props.ContainsKey("ids"))
                     Board.Instance.initialCardsIds = (string)props["ids"];
                 if (props.ContainsKey("cards"))

@@ -15,6 +15,7 @@ public class LocalSelection : MonoBehaviour
     {
         DB.Instance.isBot = false;
         DB.Instance.playerColor = 0;
+        count = 0;
         playerRotateAnim.gameObject.GetComponent<Animator>().enabled = false;
         if (DB.Instance.canShowAds == true)
         {

@@ -134,6 +134,7 @@ public class MenuController : MonoBehaviour {
     public void PlayerOnlineData()
     {
         DB.Instance.oppPlayerName.Clear();
+        count = 0;
         Dictionary<int, ExitGames.Client.Photon.LoadBalancing.Player> activePlayers = Lobby.Instance.myGameClient.CurrentRoom.Players;
         if (DB.Instance.playerCount == (int)GameController.PlayerCount.TWOPLAYERS)                               //If two player mode got selected 
         {
