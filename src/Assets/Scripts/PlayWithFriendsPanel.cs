@@ -101,7 +101,7 @@ public class PlayWithFriendsPanel : MonoBehaviour
 
 	public void OnBack()
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		if (DB.Instance.canShowAds)
 		{
 			AdsHelper.Instance.RemoveBannerAd();
@@ -129,21 +129,21 @@ public class PlayWithFriendsPanel : MonoBehaviour
 
 	public void OnNumbers(int n)
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		inputString += n.ToString();
 		ipf.text = inputString;
 	}
 
 	public void OnClear()
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		inputString = "";
 		ipf.text = inputString;
 	}
 
 	public void OnCancel()
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		if (inputString.Length > 0)
 		{
 			inputString = inputString.Remove(inputString.Length - 1);
@@ -153,13 +153,13 @@ public class PlayWithFriendsPanel : MonoBehaviour
 
 	public void OnCreate()
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		matchPanel.SetActive(true);
 	}
 
 	public void OnJoin()
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		if (ipf.text.Length == 6)
 		{
 			DB.Instance.roomId = ipf.text;
@@ -188,7 +188,7 @@ public class PlayWithFriendsPanel : MonoBehaviour
 
 	public void OnAddButton()
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		if (count != 11)
 		{
 			count++;
@@ -205,7 +205,7 @@ public class PlayWithFriendsPanel : MonoBehaviour
 
 	public void OnSubButton()
 	{
-		SoundManager.PlaySFX("button", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+		SoundManager.PlaySFX("button");
 		if (count != 0)
 		{
 			count--;

@@ -46,7 +46,7 @@ public class Pointer : MonoBehaviour
 			{
 				if (GameController.Instance.currentDiceCount == 6)
 				{
-					SoundManager.PlaySFX("six", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+					SoundManager.PlaySFX("six");
 					pointerState = GameController.PointerState.INSIDE;
 					parent.insidePointersCount++;
 					if (GameController.Instance.gameType == GameController.GameType.PVP)
@@ -107,7 +107,7 @@ public class Pointer : MonoBehaviour
 				}
 			}
 			base.gameObject.transform.GetComponent<RectTransform>().DOScale(new Vector2(base.gameObject.transform.localScale.x + 0.2f, base.gameObject.transform.localScale.x + 0.2f), 0.05f);
-			SoundManager.PlaySFX("pawn move", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+			SoundManager.PlaySFX("pawn move");
 			travelledPoints++;
 			yield return new WaitForSeconds(0.25f);
 			bool isBattle = false;
@@ -118,7 +118,7 @@ public class Pointer : MonoBehaviour
 					MyTile myChildTile = initialTile.GetComponent<MyTile>();
 					if (myChildTile.tileType == GameController.TileType.Destination)
 					{
-						SoundManager.PlaySFX("finish line", false, 0f, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0f, 1f);
+						SoundManager.PlaySFX("finish line");
 						pointerState = GameController.PointerState.ONHOME;
 						if (parent.homePointerCount < 4)
 						{
