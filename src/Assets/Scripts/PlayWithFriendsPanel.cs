@@ -106,7 +106,7 @@ public class PlayWithFriendsPanel : MonoBehaviour
 		{
 			AdsHelper.Instance.RemoveBannerAd();
 		}
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void OnCreateToggle(bool On)

@@ -24,10 +24,9 @@ public class Pointer : MonoBehaviour
 		if (isRun)
 		{
 			GameController.Instance.isDiceRoll = false;
-			int num = (int)GameController.Instance.playerTurn;
 			if (GameController.Instance.gameType == GameController.GameType.PVP || DB.Instance.isBot)
 			{
-				GameController.Instance.OnDisableTimer(num - 1);
+				GameController.Instance.OnDisableTimer((int)GameController.Instance.playerTurn - 1);
 			}
 			if (GameController.Instance.gameType == GameController.GameType.PVP && !Lobby.Instance.myGameClient.IsMyTurn)
 			{
@@ -84,36 +83,36 @@ public class Pointer : MonoBehaviour
 		}
 	}
 
-	public IEnumerator MovingPointer(int iterator, bool isRealMove)
+	public IEnumerator MovingPointer(int steps, bool isRealMove)
 	{
 		int i = 0;
-		while (i < iterator)
+		while (i < steps)
 		{
-			MyTile compT = initialTile.GetComponent<MyTile>();
-			GameObject tGo = GetTurningGo(compT.id);
-			if (tGo != null)
+			MyTile currentTile = initialTile.GetComponent<MyTile>();
+			GameObject turningTile = GetTurningTile(currentTile.id);
+			if (turningTile != null)
 			{
-				base.gameObject.transform.SetParent(tGo.transform, false);
-				initialTile = tGo;
+				gameObject.transform.SetParent(turningTile.transform, false);
+				initialTile = turningTile;
 			}
 			else
 			{
-				base.gameObject.transform.SetParent(compT.nextTile.transform, false);
-				initialTile = compT.nextTile;
-				if (compT.isLast)
+				gameObject.transform.SetParent(currentTile.nextTile.transform, false);
+				initialTile = currentTile.nextTile;
+				if (currentTile.isLast)
 				{
 					parent.insidePointersCount--;
 					parent.homePointerCount++;
 				}
 			}
-			base.gameObject.transform.GetComponent<RectTransform>().DOScale(new Vector2(base.gameObject.transform.localScale.x + 0.2f, base.gameObject.transform.localScale.x + 0.2f), 0.05f);
+			gameObject.transform.GetComponent<RectTransform>().DOScale(new Vector2(gameObject.transform.localScale.x + 0.2f, gameObject.transform.localScale.x + 0.2f), 0.05f);
 			SoundManager.PlaySFX("pawn move");
 			travelledPoints++;
 			yield return new WaitForSeconds(0.25f);
 			bool isBattle = false;
-			if (i == iterator - 1)
+			if (i == steps - 1)
 			{
-				if (tGo == null)
+				if (turningTile == null)
 				{
 					MyTile myChildTile = initialTile.GetComponent<MyTile>();
 					if (myChildTile.tileType == GameController.TileType.Destination)
@@ -133,7 +132,7 @@ public class Pointer : MonoBehaviour
 									Lobby.Instance.myGameClient.HandoverTurnToNextPlayer();
 									GameController.Instance.PlayerDiceArrowOff();
 									GameController.Instance.ChangeTurn();
-									Board.Instance.SaveData(3, 0);
+									Board.Instance.SaveData((int)Board.GameEvents.PASSSTURN, 0);
 								}
 							}
 							else
@@ -143,16 +142,15 @@ public class Pointer : MonoBehaviour
 							}
 						}
 					}
-					else if (myChildTile.tileType != 0)
+					else if (myChildTile.tileType != GameController.TileType.Home)
 					{
 						isBattle = myChildTile.CheckForBattle(id, localId);
 					}
 				}
 				GameController.Instance.gameState = GameController.GameState.DICEROLL;
-				int num = (int)GameController.Instance.playerTurn;
 				if (GameController.Instance.gameType == GameController.GameType.PVP || DB.Instance.isBot)
 				{
-					GameController.Instance.OnEnableTimer(num - 1);
+					GameController.Instance.OnEnableTimer((int)GameController.Instance.playerTurn - 1);
 				}
 				if (!isBattle && (GameController.Instance.currentDiceCount != 6 || parent.homePointerCount == 4))
 				{
@@ -165,7 +163,7 @@ public class Pointer : MonoBehaviour
 								Lobby.Instance.myGameClient.HandoverTurnToNextPlayer();
 								GameController.Instance.PlayerDiceArrowOff();
 								GameController.Instance.ChangeTurn();
-								Board.Instance.SaveData(3, 0);
+								Board.Instance.SaveData((int)Board.GameEvents.PASSSTURN, 0);
 							}
 						}
 						else
@@ -180,13 +178,12 @@ public class Pointer : MonoBehaviour
 					GameController.Instance.OnDiceRoll();
 				}
 			}
-			int num2 = i + 1;
-			i = num2;
+			i++;
 		}
 		PlayerDiceArrow();
 	}
 
-	private GameObject GetTurningGo(int currentId)
+	private GameObject GetTurningTile(int currentId)
 	{
 		if (parent.playerPos == GameController.PlayerPosition.BOTTOMLEFT && currentId == 51)
 		{
@@ -217,25 +214,25 @@ public class Pointer : MonoBehaviour
 		bool isMovingBack = true;
 		while (isMovingBack)
 		{
-			MyTile compT = initialTile.GetComponent<MyTile>();
-			base.gameObject.transform.SetParent(compT.previouseTile.transform, false);
-			initialTile = compT.previouseTile;
-			bool isHome = GetHomeId(compT.id);
+			MyTile currentTile = initialTile.GetComponent<MyTile>();
+			gameObject.transform.SetParent(currentTile.previouseTile.transform, false);
+			initialTile = currentTile.previouseTile;
+			bool isHome = IsAfterStartTile(currentTile.id);
 			yield return new WaitForSeconds(0.05f);
 			if (isHome)
 			{
 				isMovingBack = false;
 				initialTile = home;
 				parent.insidePointersCount--;
-				base.gameObject.transform.SetParent(home.transform, false);
+				gameObject.transform.SetParent(home.transform, false);
 				pointerState = GameController.PointerState.OUTSIDE;
-				base.gameObject.transform.GetComponent<RectTransform>().localPosition = new Vector3(0f, 23f, 0f);
+				gameObject.transform.GetComponent<RectTransform>().localPosition = new Vector3(0f, 23f, 0f);
 				travelledPoints = 0;
 			}
 		}
 	}
 
-	private bool GetHomeId(int tileId)
+	private bool IsAfterStartTile(int tileId)
 	{
 		if (parent.playerPos == GameController.PlayerPosition.BOTTOMLEFT && tileId == 2)
 		{
@@ -256,30 +253,30 @@ public class Pointer : MonoBehaviour
 		return false;
 	}
 
-	private bool canMovePointer(int currentId, int iter)
+	private bool canMovePointer(int currentId, int steps)
 	{
 		if (parent.playerPos == GameController.PlayerPosition.BOTTOMLEFT)
 		{
-			if (currentId + iter <= 57)
+			if (currentId + steps <= 57)
 			{
 				return true;
 			}
 		}
 		else if (parent.playerPos == GameController.PlayerPosition.TOPLEFT)
 		{
-			if (currentId + iter <= 63)
+			if (currentId + steps <= 63)
 			{
 				return true;
 			}
 		}
 		else if (parent.playerPos == GameController.PlayerPosition.TOPRIGHT)
 		{
-			if (currentId + iter <= 68)
+			if (currentId + steps <= 68)
 			{
 				return true;
 			}
 		}
-		else if (parent.playerPos == GameController.PlayerPosition.BOTTOMRIGHT && currentId + iter <= 73)
+		else if (parent.playerPos == GameController.PlayerPosition.BOTTOMRIGHT && currentId + steps <= 73)
 		{
 			return true;
 		}
@@ -377,8 +374,7 @@ public class Pointer : MonoBehaviour
 
 	private void ArrowOnPvp()
 	{
-		int rPlayerId = GameController.Instance.roomPlayerId;
-		switch (rPlayerId)
+		switch (GameController.Instance.roomPlayerId)
 		{
 		case 1:
 			switch (GameController.Instance.playerTurn)
