@@ -70,7 +70,7 @@ public class Board : MonoBehaviour
             case 2:
                 StartCoroutine( GameController.Instance.allPlayers[opponentPlayerId].pointers[pointerToMove].MovingPointer(lastDiceNumber,false));
                 break;
-            case 3:
+            case (int)GameEvents.PASSSTURN:
                 GameController.Instance.ChangeTurn();
                 break;
             case 4:

@@ -79,20 +79,19 @@ public class MyPlayer : MonoBehaviour                                     //Each
     private void MovePtr()                                                                    //For movement of those pointers outside to end
     {
         bool ptrMoved = false;
-        List<int> list_ = new List<int>();
+        List<int> movablePointers = new List<int>();
 
         for (int i = 0; i < pointers.Length; i++)
         {
             if (pointers[i].pointerState == GameController.PointerState.INSIDE && (pointers[i].totalPoints - pointers[i].travelledPoints) >= GameController.Instance.currentDiceCount)
             {
                 ptrMoved = true;
-                list_.Add(i);
+                movablePointers.Add(i);
             }
         }
         if (ptrMoved)
         {
-            int temp = Random.Range(0, list_.Count);
-            pointers[list_[temp]].MovePointer();                                              //Computer moves ptrs
+            pointers[movablePointers[Random.Range(0, movablePointers.Count)]].MovePointer();                                              //Computer moves ptrs
         }
         else
         {
@@ -181,7 +180,7 @@ public class MyPlayer : MonoBehaviour                                     //Each
             case GameController.Turn.PLAYER1:                                                //Dice on for player1
                 {
                     GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER1].SetActive(true);
-                    (GameController.Instance.Dice[(int)GameController.Player.PLAYER1].GetComponent<Button>()).interactable = true;
+                    GameController.Instance.Dice[(int)GameController.Player.PLAYER1].GetComponent<Button>().interactable = true;
                     GameController.Instance.Dice[(int)GameController.Player.PLAYER1].transform.GetComponent<Animator>().enabled = false;
                     if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER || GameController.Instance.gameType == GameController.GameType.VSCOMPUTER)
                     {
@@ -198,7 +197,7 @@ public class MyPlayer : MonoBehaviour                                     //Each
                     if (GameController.Instance.playerCount == GameController.PlayerCount.TWOPLAYERS)
                     {
                         GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER3].SetActive(true);
-                        (GameController.Instance.Dice[(int)GameController.Player.PLAYER3].GetComponent<Button>()).interactable = true;
+                        GameController.Instance.Dice[(int)GameController.Player.PLAYER3].GetComponent<Button>().interactable = true;
                         GameController.Instance.Dice[(int)GameController.Player.PLAYER3].transform.GetComponent<Animator>().enabled = false;
                         if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER)
                         {
@@ -212,7 +211,7 @@ public class MyPlayer : MonoBehaviour                                     //Each
                     else
                     {
                         GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER2].SetActive(true);
-                        (GameController.Instance.Dice[(int)GameController.Player.PLAYER2].GetComponent<Button>()).interactable = true;
+                        GameController.Instance.Dice[(int)GameController.Player.PLAYER2].GetComponent<Button>().interactable = true;
                         GameController.Instance.Dice[(int)GameController.Player.PLAYER2].transform.GetComponent<Animator>().enabled = false;
                         if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER)
                         {
@@ -224,7 +223,7 @@ public class MyPlayer : MonoBehaviour                                     //Each
             case GameController.Turn.PLAYER3:                                                //Player 3
                 {
                     GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER3].SetActive(true);
-                    (GameController.Instance.Dice[(int)GameController.Player.PLAYER3].GetComponent<Button>()).interactable = true;
+                    GameController.Instance.Dice[(int)GameController.Player.PLAYER3].GetComponent<Button>().interactable = true;
                     GameController.Instance.Dice[(int)GameController.Player.PLAYER3].transform.GetComponent<Animator>().enabled = false;
                     if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER)
                     {
@@ -235,7 +234,7 @@ public class MyPlayer : MonoBehaviour                                     //Each
             case GameController.Turn.PLAYER4:                                                //Player 4
                 {
                     GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER4].SetActive(true);
-                    (GameController.Instance.Dice[(int)GameController.Player.PLAYER4].GetComponent<Button>()).interactable = true;
+                    GameController.Instance.Dice[(int)GameController.Player.PLAYER4].GetComponent<Button>().interactable = true;
                     GameController.Instance.Dice[(int)GameController.Player.PLAYER4].transform.GetComponent<Animator>().enabled = false;
                     if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER)
                     {
