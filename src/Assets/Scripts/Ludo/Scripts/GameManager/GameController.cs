@@ -299,8 +299,7 @@ public class GameController : MonoBehaviour
 
     public void RotateBoard()
     {
-        int needToAct = roomPlayerId;
-        switch (needToAct)
+        switch (roomPlayerId)
         {
             case 1:
                 if (playerCount == PlayerCount.TWOPLAYERS)
@@ -1273,7 +1272,7 @@ public class GameController : MonoBehaviour
 
     void Gameover(int n)
     {
-        int ii = 0;
+        int finishedCount = 0;
         if (DB.Instance.gameMode == 0)
         {
             for (int i = 0; i < 4; i++)
@@ -1281,8 +1280,8 @@ public class GameController : MonoBehaviour
 
                 if (allPlayers[n].pointers[i].travelledPoints == 57)
                 {
-                    ii++;
-                    if ((ii == 4) && (!playerWin.Contains(n)))
+                    finishedCount++;
+                    if ((finishedCount == 4) && (!playerWin.Contains(n)))
                     {
                         playerWin.Add(n);
                     }
@@ -1291,7 +1290,7 @@ public class GameController : MonoBehaviour
                     break;
 
             }
-            if (ii == 4)
+            if (finishedCount == 4)
             {
                 for (int i = 0; i < 2; i++)
                 {
@@ -1310,9 +1309,9 @@ public class GameController : MonoBehaviour
 
                 if (allPlayers[n].pointers[i].travelledPoints == 57)
                 {
-                    ii++;
+                    finishedCount++;
                 }
-                if (ii == 1)
+                if (finishedCount == 1)
                 {
                     if (!playerWin.Contains(n))
                     {
@@ -1323,7 +1322,7 @@ public class GameController : MonoBehaviour
                         break;
                 }
             }
-            if (ii == 1)
+            if (finishedCount == 1)
             {
                 for (int i = 0; i < 2; i++)
                 {
@@ -1339,15 +1338,15 @@ public class GameController : MonoBehaviour
 
     void Gameover4Player(int n)
     {
-        int ii = 0;
+        int finishedCount = 0;
         for (int i = 0; i < 4; i++)
         {
             if (allPlayers[n].pointers[i].travelledPoints == 57)
             {
-                ii++;
+                finishedCount++;
             }
         }
-        if (ii == 4)
+        if (finishedCount == 4)
         {
             playerCheck[n] = 1;
         }
@@ -1355,7 +1354,7 @@ public class GameController : MonoBehaviour
 
     void GameOverFinal()
     {
-        int ii = 0;
+        int finishedCount = 0;
         if (DB.Instance.gameMode == 0)
         {
             List<int> pIndex = new List<int>();
@@ -1374,7 +1373,7 @@ public class GameController : MonoBehaviour
                 }
                 if (total == 4)
                 {
-                    ii += total;
+                    finishedCount += total;
                     if (!playerWin.Contains(i))
                     {
                         if (gameType == GameType.LOCALMULTIPLAYER)
@@ -1404,9 +1403,7 @@ public class GameController : MonoBehaviour
                                 }
                                 for (int j = 0; j < pScore.Count; j++)
                                 {
-                                    int maxValue = pScore.Max();
-                                    int index = pScore[j];
-                                    if (maxValue == index)
+                                    if (pScore.Max() == pScore[j])
                                     {
                                         playerWin.Add(pIndex[j]);
                                         pScore.RemoveAt(j);
@@ -1426,7 +1423,7 @@ public class GameController : MonoBehaviour
                     }
                 }
             }
-            if (ii == 12)
+            if (finishedCount == 12)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -1446,10 +1443,10 @@ public class GameController : MonoBehaviour
                 {
                     if (allPlayers[i].pointers[j].travelledPoints == 57)
                     {
-                        ii++;
+                        finishedCount++;
                     }
                 }
-                if (ii == 1)
+                if (finishedCount == 1)
                 {
                     if (!playerWin.Contains(i))
                     {
@@ -1460,7 +1457,7 @@ public class GameController : MonoBehaviour
                         break;
                 }
             }
-            if (ii == 1)
+            if (finishedCount == 1)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -1916,13 +1913,11 @@ public class GameController : MonoBehaviour
 
     public void ProBar()
     {
-        float levelPer = DB.Instance.Levelpercentage;
-
-        if (DB.Instance.playerPoints >= levelPer)
+        if (DB.Instance.playerPoints >= DB.Instance.Levelpercentage)
         {
             DB.Instance.LevelCount++;
             DB.Instance.playerPoints = 0;
-            DB.Instance.Levelpercentage += (int)((DB.Instance.Levelpercentage) * 0.25);
+            DB.Instance.Levelpercentage += (int)(DB.Instance.Levelpercentage * 0.25);
             DB.Instance.SaveData();
             DB.Instance.SaveServerData();
         }
@@ -2084,9 +2079,7 @@ public class GameController : MonoBehaviour
 
     void arrowDestinPos()
     {
-        float rotationent = gameBoard.transform.eulerAngles.z;
-        int rot = (int)rotationent;
-        switch (rot)
+        switch ((int)gameBoard.transform.eulerAngles.z)
         {
             case 0:
 
