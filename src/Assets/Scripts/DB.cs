@@ -48,7 +48,7 @@ public class DB : MonoBehaviour
     public int onlineGameCount, onlineWinCount, friendsGameCount, friendsWinCount;
 
     // Current game (not saved)
-    public int playerCount = 2, gamesType, gameMode, playerColor, betCoins = 500;      //The bet starts at the first entry
+    public int playerCount = (int)GameController.PlayerCount.TWOPLAYERS, gamesType, gameMode, playerColor, betCoins = 500;      //The bet starts at the first entry
     public string GameMode = "0", RoomType = "1", roomId;
     public int RoomId;
     public bool isBot, isTimer, isRoomId, isMenu, ExitInterAd;

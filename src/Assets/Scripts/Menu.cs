@@ -25,20 +25,20 @@ public class Menu : MonoBehaviour {
         if (DB.Instance.computerGO) {
 			DB.Instance.computerGO = false;
 			playersPanel [0].SetActive (true);
-            DB.Instance.gamesType = 0;
+            DB.Instance.gamesType = (int)GameController.GameType.VSCOMPUTER;
         } else if (DB.Instance.localGO) {
 			DB.Instance.localGO = false;
 			playersPanel [1].SetActive (true);
-            DB.Instance.gamesType = 2;
+            DB.Instance.gamesType = (int)GameController.GameType.LOCALMULTIPLAYER;
         } else if (DB.Instance.onlineGO) {
 			DB.Instance.onlineGO = false;
 			playersPanel [2].SetActive (true);
-            DB.Instance.gamesType = 1;
+            DB.Instance.gamesType = (int)GameController.GameType.PVP;
             DB.Instance.RoomType = "1";
         } else if (DB.Instance.friendsGO) {
 			DB.Instance.friendsGO = false;
 			playersPanel [3].SetActive (true);
-            DB.Instance.gamesType = 1;
+            DB.Instance.gamesType = (int)GameController.GameType.PVP;
             DB.Instance.RoomType = "0";
         }
 	}
@@ -50,23 +50,23 @@ public class Menu : MonoBehaviour {
             case 0:
         // Computer Game Mode
         playersPanel[0].SetActive (true);
-                DB.Instance.gamesType = 0;
+                DB.Instance.gamesType = (int)GameController.GameType.VSCOMPUTER;
                 break;
             case 1:
         // Local Multiplayer Mode
         playersPanel[1].SetActive(true);
-                DB.Instance.gamesType = 2;
+                DB.Instance.gamesType = (int)GameController.GameType.LOCALMULTIPLAYER;
                 break;
             case 2:
                 // Online Multiplayer Mode
                 playersPanel[2].SetActive(true);
-                DB.Instance.gamesType = 1;
+                DB.Instance.gamesType = (int)GameController.GameType.PVP;
                 DB.Instance.RoomType = "1";
                 break;
             case 3:
                 // Online Mutual Multiplayer Mode
                 playersPanel[3].SetActive(true);
-                DB.Instance.gamesType = 1;
+                DB.Instance.gamesType = (int)GameController.GameType.PVP;
                 DB.Instance.RoomType = "0";
                 break;
             default:
@@ -91,8 +91,8 @@ public class Menu : MonoBehaviour {
     }
     public void ProBarMenu()
     {
-        float currPoints = (float)DB.Instance.playerPoints;
-        float LevelPoints = (float)DB.Instance.Levelpercentage;
+        float currPoints = DB.Instance.playerPoints;
+        float LevelPoints = DB.Instance.Levelpercentage;
         float currPercent = currPoints / LevelPoints;
         progressfillbar.fillAmount = currPercent;
         if (DB.Instance.playerPoints >= LevelPoints)

@@ -174,7 +174,7 @@ public class PlayWithFriendsPanel : MonoBehaviour
 		if (On)
 		{
 			Debug.Log("First");
-			DB.Instance.playerCount = 2;
+			DB.Instance.playerCount = (int)GameController.PlayerCount.TWOPLAYERS;
 		}
 	}
 
@@ -182,7 +182,7 @@ public class PlayWithFriendsPanel : MonoBehaviour
 	{
 		if (On)
 		{
-			DB.Instance.playerCount = 4;
+			DB.Instance.playerCount = (int)GameController.PlayerCount.FOURPLAYERS;
 		}
 	}
 

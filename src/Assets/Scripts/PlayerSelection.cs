@@ -61,18 +61,18 @@ public class PlayerSelection : MonoBehaviour {
 
     public void OnP2 (bool On) {
         if (On) {
-            DB.Instance.playerCount = 2;
+            DB.Instance.playerCount = (int)GameController.PlayerCount.TWOPLAYERS;
         }
     }
 
     public void OnP4 (bool On) {
         if (On) {
-            DB.Instance.playerCount = 4;
+            DB.Instance.playerCount = (int)GameController.PlayerCount.FOURPLAYERS;
         }
     }
 
     public void OnPlay() {
-        if (DB.Instance.playerCount == 2) {
+        if (DB.Instance.playerCount == (int)GameController.PlayerCount.TWOPLAYERS) {
             SoundManager.PlaySFX("button");
             if (DB.Instance.coins >= DB.Instance.betCoins) {
                 MenuController.Instance.startButtonOnline.GetComponent<Button>().interactable = false;

@@ -33,16 +33,13 @@ public class Profie : MonoBehaviour {
         totalWinCount = DB.Instance.computerWinCount + DB.Instance.localWinCount + DB.Instance.onlineWinCount + DB.Instance.friendsWinCount;
         overallGameCount.text = totalGameCount.ToString();
         overallWinCount.text = totalWinCount.ToString();
-        computerData.text = (DB.Instance.computerWinCount + " / " + DB.Instance.computerGameCount).ToString();
-        localData.text = (DB.Instance.localWinCount + " / " + DB.Instance.localGameCount).ToString();
-        onlineData.text = (DB.Instance.onlineWinCount + " / " + DB.Instance.onlineGameCount).ToString();
-        friendsData.text = (DB.Instance.friendsWinCount + " / " + DB.Instance.friendsGameCount).ToString();
+        computerData.text = DB.Instance.computerWinCount + " / " + DB.Instance.computerGameCount;
+        localData.text = DB.Instance.localWinCount + " / " + DB.Instance.localGameCount;
+        onlineData.text = DB.Instance.onlineWinCount + " / " + DB.Instance.onlineGameCount;
+        friendsData.text = DB.Instance.friendsWinCount + " / " + DB.Instance.friendsGameCount;
         if (totalGameCount > 0)
         {
-            int winCount = totalWinCount;
-            int gameCount = totalGameCount;
-            int tem = winCount * 100;
-            float percent = tem / gameCount;
+            float percent = totalWinCount * 100 / totalGameCount;
             Debug.Log("Winpercentageee" + percent);
             winRate.text = percent.ToString();
         }
@@ -69,8 +66,8 @@ public class Profie : MonoBehaviour {
 
     public void ProBarPro()
     {
-        float currPoints = (float)DB.Instance.playerPoints;
-        float LevelPoints = (float)DB.Instance.Levelpercentage;
+        float currPoints = DB.Instance.playerPoints;
+        float LevelPoints = DB.Instance.Levelpercentage;
         float currPercent = currPoints / LevelPoints;
         progressfillbar.fillAmount = currPercent;
        

@@ -86,7 +86,7 @@ public class ComputerSelection : MonoBehaviour
         SoundManager.PlaySFX("button");
         if (On)
         {
-            DB.Instance.playerCount = 2;
+            DB.Instance.playerCount = (int)GameController.PlayerCount.TWOPLAYERS;
         }
     }
     public void OnP4(bool On)
@@ -94,7 +94,7 @@ public class ComputerSelection : MonoBehaviour
         if (On)
         {
             SoundManager.PlaySFX("button");
-            DB.Instance.playerCount = 4;
+            DB.Instance.playerCount = (int)GameController.PlayerCount.FOURPLAYERS;
         }
     }
 

@@ -41,7 +41,7 @@ public class LocalSelection : MonoBehaviour
     {
         if (On)
         {
-            DB.Instance.playerCount = 2;
+            DB.Instance.playerCount = (int)GameController.PlayerCount.TWOPLAYERS;
             playerInputs();
         }
     }
@@ -49,7 +49,7 @@ public class LocalSelection : MonoBehaviour
     {
         if (On)
         {
-            DB.Instance.playerCount = 4;
+            DB.Instance.playerCount = (int)GameController.PlayerCount.FOURPLAYERS;
             playerInputs();
         }
     }
@@ -57,9 +57,9 @@ public class LocalSelection : MonoBehaviour
     public void OnPlay()
     {
         SoundManager.PlaySFX("button");
-        if (DB.Instance.gamesType == 2)
+        if (DB.Instance.gamesType == (int)GameController.GameType.LOCALMULTIPLAYER)
         {
-            if (DB.Instance.playerCount == 2)
+            if (DB.Instance.playerCount == (int)GameController.PlayerCount.TWOPLAYERS)
             {
                 DB.Instance.PlayerNameDB[0] = playerName[0].text;
                 DB.Instance.PlayerNameDB[2] = playerName[2].text;
@@ -117,7 +117,7 @@ public class LocalSelection : MonoBehaviour
 
     void playerInputs()
     {
-        if(DB.Instance.playerCount == 2)
+        if(DB.Instance.playerCount == (int)GameController.PlayerCount.TWOPLAYERS)
         {
             playerName[0].interactable = true;
             playerName[1].interactable = false;
