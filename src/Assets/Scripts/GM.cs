@@ -9,7 +9,7 @@ public class GM : MonoBehaviour
     public GameObject settingsPanel;
     public Text coinsMenu;
  
-    System.DateTime temp;
+    System.DateTime today;
 
     void Start()
     {
@@ -37,8 +37,8 @@ public class GM : MonoBehaviour
     
     IEnumerator Calendar()
     {
-        temp = System.DateTime.Today;
-        if (temp == DB.Instance.oldDate)
+        today = System.DateTime.Today;
+        if (today == DB.Instance.oldDate)
         {
             DB.Instance.isCalenderLoad = false;
         }
@@ -48,25 +48,25 @@ public class GM : MonoBehaviour
         }
         if (DB.Instance.isCalenderLoad == true)
         {
-            DB.Instance.oldDate = temp;
+            DB.Instance.oldDate = today;
             if (DB.Instance.calenderCount == 0)
             {
-                DB.Instance.startDay = temp;
+                DB.Instance.startDay = today;
             }
             
             System.DateTime nextDay = DB.Instance.startDay.AddDays(DB.Instance.calenderCount);
             yield return new WaitForSeconds(0f);
-            if (nextDay == temp)
+            if (nextDay == today)
             {
-                GameObject calander = Instantiate(Resources.Load("Prefabs/DailyReward") as GameObject);
-                calander.transform.SetParent(GameObject.Find("CanvasTop").transform, false);
+                GameObject calendar = Instantiate(Resources.Load("Prefabs/DailyReward") as GameObject);
+                calendar.transform.SetParent(GameObject.Find("CanvasTop").transform, false);
             }
             else
             {
                 DB.Instance.calenderCount = 0;
-                DB.Instance.startDay = temp;
-                GameObject calander = Instantiate(Resources.Load("Prefabs/DailyReward") as GameObject);
-                calander.transform.SetParent(GameObject.Find("CanvasTop").transform, false);
+                DB.Instance.startDay = today;
+                GameObject calendar = Instantiate(Resources.Load("Prefabs/DailyReward") as GameObject);
+                calendar.transform.SetParent(GameObject.Find("CanvasTop").transform, false);
             }
 
         }

@@ -240,9 +240,9 @@ public class GameOver : MonoBehaviour
             }
             else
             {
-                int plrid= (GameController.Instance.roomPlayerId - 1);
+                int playerIndex = GameController.Instance.roomPlayerId - 1;
 
-                if (plrid == GameController.Instance.playerWin[0])
+                if (playerIndex == GameController.Instance.playerWin[0])
                 {
                     OnlinewinCounts();
                     DB.Instance.playerPoints += 50;
@@ -250,7 +250,7 @@ public class GameOver : MonoBehaviour
                     coinsText.text = DB.Instance.coins.ToString();
                 }
                 else if
-                (plrid == GameController.Instance.playerWin[1])
+                (playerIndex == GameController.Instance.playerWin[1])
                 {
                     OnlinewinCounts();
                     DB.Instance.playerPoints += 30;
@@ -258,7 +258,7 @@ public class GameOver : MonoBehaviour
                     coinsText.text = DB.Instance.coins.ToString();
                 }
                 else if
-                    (plrid == GameController.Instance.playerWin[2])
+                    (playerIndex == GameController.Instance.playerWin[2])
                 {
                     DB.Instance.playerPoints += 10;
                 }

@@ -168,8 +168,8 @@ public class MenuController : MonoBehaviour {
         yield return www;
         if (www.error == null)
         {
-            var N = Json.Deserialize(www.text) as Dictionary<string, object>;
-            string aName = Convert.ToString(N["guestName"]);                    //Get the name of the players
+            var record = Json.Deserialize(www.text) as Dictionary<string, object>;
+            string aName = Convert.ToString(record["guestName"]);                    //Get the name of the players
             if (DB.Instance.playerCount == (int)GameController.PlayerCount.TWOPLAYERS)
             {
                 if (aName.Length > 7)
@@ -241,44 +241,44 @@ public class MenuController : MonoBehaviour {
         
     }
 
-    public void Load4PlayerNames(string _s)
+    public void Load4PlayerNames(string playerName)
     {
         if (count==0)
         {
-            if (_s.Length > 7)
+            if (playerName.Length > 7)
             {
-                DB.Instance.oppPlayerName.Add(_s.Substring(0, 8));       //Store the name of the players and concat them
+                DB.Instance.oppPlayerName.Add(playerName.Substring(0, 8));       //Store the name of the players and concat them
                 playerNamesOnline[0].text = DB.Instance.oppPlayerName[0].ToString();
             }
             else
             {
-                DB.Instance.oppPlayerName.Add(_s);
+                DB.Instance.oppPlayerName.Add(playerName);
                 playerNamesOnline[0].text = DB.Instance.oppPlayerName[0].ToString();
             }
         }
         else if (count==1)
         {
-            if (_s.Length > 7)
+            if (playerName.Length > 7)
             {
-                DB.Instance.oppPlayerName.Add(_s.Substring(0, 8));       //Store the name of the players and concat them
+                DB.Instance.oppPlayerName.Add(playerName.Substring(0, 8));       //Store the name of the players and concat them
                 playerNamesOnline[1].text = DB.Instance.oppPlayerName[1].ToString();
             }
             else
             {
-                DB.Instance.oppPlayerName.Add(_s);
+                DB.Instance.oppPlayerName.Add(playerName);
                 playerNamesOnline[1].text = DB.Instance.oppPlayerName[1].ToString();
             }
         }
         else
         {
-            if (_s.Length > 7)
+            if (playerName.Length > 7)
             {
-                DB.Instance.oppPlayerName.Add(_s.Substring(0, 8));       //Store the name of the players and concat them
+                DB.Instance.oppPlayerName.Add(playerName.Substring(0, 8));       //Store the name of the players and concat them
                 playerNamesOnline[2].text = DB.Instance.oppPlayerName[2].ToString();
             }
             else
             {
-                DB.Instance.oppPlayerName.Add(_s);
+                DB.Instance.oppPlayerName.Add(playerName);
                 playerNamesOnline[2].text = DB.Instance.oppPlayerName[2].ToString();
             }
             if (DB.Instance.RoomType == "1")
