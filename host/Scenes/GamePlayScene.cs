@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Type = GameController.TileType;
 
-// Builds the GamePlay scene in code: the board as GameController, MyPlayer, Pointer, MyTile, GameOver and Board read it
-// (DESIGN.md, "The board"), every field the scripts read set and every button wired; the art is blank placeholder sprites.
+// Builds the GamePlay scene in code: the board as GameController, MyPlayer, Pointer, MyTile, GameOver and Board read it,
+// every field the scripts read set and every button wired; the art is blank placeholder sprites.
 // Colours by yard: Red bottom-left (colour 0), Green top-left (1), Yellow top-right (2), Blue bottom-right (3); the board
 // turns so that the player's colour sits bottom-left. Names to tap:
 //   Dice0..Dice3       the dice in the screen's corners: 0 bottom-left (the player's own), 1 top-left, 2 top-right, 3 bottom-right;
