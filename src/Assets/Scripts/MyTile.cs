@@ -24,20 +24,20 @@ public class MyTile : MonoBehaviour
     {
         pointerSpacings();
     }
-    public bool CheckForBattle(int id,int localId)
+    public bool CheckForBattle(int pointerId,int localId)
     {
-        Pointer[] myScripts = gameObject.GetComponentsInChildren<Pointer>();
+        Pointer[] pointers = gameObject.GetComponentsInChildren<Pointer>();
         bool isPointerMoved=false;
-        if (myScripts.Length > 1)
+        if (pointers.Length > 1)
         {
-            for (int i = 0; i < myScripts.Length; i++)
+            for (int i = 0; i < pointers.Length; i++)
             {
-                if (myScripts[i].id != id) {
+                if (pointers[i].id != pointerId) {
                     SoundManager.PlaySFX("defeat");
-                    myScripts[i].MoveToOutSide();
+                    pointers[i].MoveToOutSide();
                     if (GameController.Instance.gameType == GameController.GameType.PVP)
                     {
-                        Board.Instance.pointerId = id;
+                        Board.Instance.pointerId = pointerId;
                         Board.Instance.pointerToMove = localId;
                         Board.Instance.SaveData(4, 1);
                     }
@@ -107,9 +107,9 @@ public class MyTile : MonoBehaviour
             }
             else if (id == 0 && tileType == GameController.TileType.Destination)
             {
-                Pointer[] myScripts = gameObject.GetComponentsInChildren<Pointer>();
+                Pointer[] pointers = gameObject.GetComponentsInChildren<Pointer>();
                 pointersPVP();
-                int currentID = myScripts[i].id;
+                int currentID = pointers[i].id;
                 if (count == 1)
                 {
                     transform.GetChild(i).transform.gameObject.GetComponent<RectTransform>().localScale = new Vector2(0.75f, 0.75f);
