@@ -175,12 +175,12 @@ public class MenuController : MonoBehaviour {
                 if (aName.Length > 7)
                 {
                     DB.Instance.oppPlayerName.Add(aName.Substring(0, 8));       //Store the name of the players and concat them
-                    playerNamesOnline[0].text = DB.Instance.oppPlayerName[0].ToString();
+                    playerNamesOnline[0].text = DB.Instance.oppPlayerName[0];
                 }
                 else
                 {
                     DB.Instance.oppPlayerName.Add(aName);
-                    playerNamesOnline[0].text = DB.Instance.oppPlayerName[0].ToString();
+                    playerNamesOnline[0].text = DB.Instance.oppPlayerName[0];
                 }
                 if (DB.Instance.RoomType=="1")
                 {
@@ -248,12 +248,12 @@ public class MenuController : MonoBehaviour {
             if (playerName.Length > 7)
             {
                 DB.Instance.oppPlayerName.Add(playerName.Substring(0, 8));       //Store the name of the players and concat them
-                playerNamesOnline[0].text = DB.Instance.oppPlayerName[0].ToString();
+                playerNamesOnline[0].text = DB.Instance.oppPlayerName[0];
             }
             else
             {
                 DB.Instance.oppPlayerName.Add(playerName);
-                playerNamesOnline[0].text = DB.Instance.oppPlayerName[0].ToString();
+                playerNamesOnline[0].text = DB.Instance.oppPlayerName[0];
             }
         }
         else if (count==1)
@@ -261,12 +261,12 @@ public class MenuController : MonoBehaviour {
             if (playerName.Length > 7)
             {
                 DB.Instance.oppPlayerName.Add(playerName.Substring(0, 8));       //Store the name of the players and concat them
-                playerNamesOnline[1].text = DB.Instance.oppPlayerName[1].ToString();
+                playerNamesOnline[1].text = DB.Instance.oppPlayerName[1];
             }
             else
             {
                 DB.Instance.oppPlayerName.Add(playerName);
-                playerNamesOnline[1].text = DB.Instance.oppPlayerName[1].ToString();
+                playerNamesOnline[1].text = DB.Instance.oppPlayerName[1];
             }
         }
         else
@@ -274,12 +274,12 @@ public class MenuController : MonoBehaviour {
             if (playerName.Length > 7)
             {
                 DB.Instance.oppPlayerName.Add(playerName.Substring(0, 8));       //Store the name of the players and concat them
-                playerNamesOnline[2].text = DB.Instance.oppPlayerName[2].ToString();
+                playerNamesOnline[2].text = DB.Instance.oppPlayerName[2];
             }
             else
             {
                 DB.Instance.oppPlayerName.Add(playerName);
-                playerNamesOnline[2].text = DB.Instance.oppPlayerName[2].ToString();
+                playerNamesOnline[2].text = DB.Instance.oppPlayerName[2];
             }
             if (DB.Instance.RoomType == "1")
             {

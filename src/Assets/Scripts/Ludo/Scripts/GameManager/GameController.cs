@@ -1721,8 +1721,8 @@ public class GameController : MonoBehaviour
     public void OnChatButton()
     {
         SoundManager.PlaySFX("button");
-        GameObject clickPrefab = Instantiate(Resources.Load("Prefabs/ChatMessages")) as GameObject;
-        clickPrefab.transform.SetParent(canvas.transform, false);
+        GameObject chatPanel = Instantiate(Resources.Load("Prefabs/ChatMessages")) as GameObject;
+        chatPanel.transform.SetParent(canvas.transform, false);
     }
 
     public void diceAnimations()
