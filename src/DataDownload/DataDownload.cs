@@ -144,6 +144,10 @@ public class DataDownload : MonoBehaviour
         {
             StartCoroutine(DownloadData());
         }
+        else
+        {
+            SceneManager.LoadScene("Menu");
+        }
 
     }
 
@@ -169,6 +173,10 @@ public class DataDownload : MonoBehaviour
         if (_www.error == null)
         {
             StartCoroutine(DownloadData());
+        }
+        else
+        {
+            SceneManager.LoadScene("Menu");
         }
 
     }

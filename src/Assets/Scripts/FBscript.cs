@@ -294,6 +294,10 @@ public class FBscript : MonoBehaviour
 			SaveServerData();
 
 		}
+		else
+		{
+			OnDataError();
+		}
 	}
 
 
@@ -332,6 +336,10 @@ public class FBscript : MonoBehaviour
 			StartCoroutine(DownloadData());
 
 		}
+		else
+		{
+			OnDataError();
+		}
 	}
 
 	#endregion
@@ -365,6 +373,10 @@ public class FBscript : MonoBehaviour
 		{
 			StartCoroutine(CallFBData());
 
+		}
+		else
+		{
+			OnDataError();
 		}
 	}
 
@@ -479,7 +491,7 @@ public class FBscript : MonoBehaviour
 		}
 	}
 
-    /*The data could not be fetched: says so, and the menu goes on with the data kept on the device*/
+    /*The data could not be fetched or saved: says so, and the menu goes on with the data kept on the device*/
     void OnDataError()
     {
         AdsHelper.Instance.ShowAlert("FACEBOOK", "Connection Error !", null);
