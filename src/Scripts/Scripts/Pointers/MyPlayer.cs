@@ -217,6 +217,10 @@ public class MyPlayer : MonoBehaviour                                     //Each
                         {
                             GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER2].transform.GetChild(1).gameObject.SetActive(true);
                         }
+                        else
+                        {
+                            ArrowOnPvp();
+                        }
                     }
                     break;
                 }
@@ -229,6 +233,10 @@ public class MyPlayer : MonoBehaviour                                     //Each
                     {
                         GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER3].transform.GetChild(1).gameObject.SetActive(true);
                     }
+                    else
+                    {
+                        ArrowOnPvp();
+                    }
                     break;
                 }
             case GameController.Turn.PLAYER4:                                                //Player 4
@@ -239,6 +247,10 @@ public class MyPlayer : MonoBehaviour                                     //Each
                     if (GameController.Instance.gameType == GameController.GameType.LOCALMULTIPLAYER)
                     {
                         GameController.Instance.PlayerDices[(int)GameController.Player.PLAYER4].transform.GetChild(1).gameObject.SetActive(true);
+                    }
+                    else
+                    {
+                        ArrowOnPvp();
                     }
                     break;
                 }
