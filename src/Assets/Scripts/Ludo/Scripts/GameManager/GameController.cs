@@ -1475,11 +1475,12 @@ public class GameController : MonoBehaviour
     {
         isCanMove = false;
         List<GameObject> movingPointers = new List<GameObject>();
+        if (currentDiceCount == 6)
+            SoundManager.PlaySFX("six");
         for (int i = 0; i < 4; i++)
         {
             if (currentDiceCount == 6)
             {
-                SoundManager.PlaySFX("six");
                 if (allPlayers[n].pointers[i].pointerState == PointerState.OUTSIDE)
                 {
                     allPlayers[n].pointers[i].gameObject.transform.GetChild(0).GetComponent<Image>().enabled = true;
