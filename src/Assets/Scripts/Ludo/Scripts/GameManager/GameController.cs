@@ -1008,13 +1008,13 @@ public class GameController : MonoBehaviour
         else
         {
             indicator1++;
-            dots[j - 1].gameObject.transform.GetChild(indicator1 - 1).GetComponent<Image>().color = new Color32(255, 0, 0, 255);
+            dots[playerCount == PlayerCount.TWOPLAYERS ? j : j - 1].gameObject.transform.GetChild(indicator1 - 1).GetComponent<Image>().color = new Color32(255, 0, 0, 255);
 
             if (indicator1 == 5)
             {
                 gameOverPanel.SetActive(true);
                 result.text = "Lost";
-                playerResult[0].text = "Lost";
+                playerResult[j - 1].text = "Lost";
             }
         }
     }
