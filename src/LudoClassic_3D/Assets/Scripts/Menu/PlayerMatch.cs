@@ -56,6 +56,11 @@ public class PlayerMatch : MonoBehaviour {
             players[1].SetActive(false);
             players[3].SetActive(false);
         }       
+        else
+        {
+            players[1].SetActive(true);
+            players[3].SetActive(true);
+        }
         myname.text = DB.Instance.playerNameOnline.ToString();                      //Sets player held name
         MenuController.Instance.backWaitingPanel.GetComponent<Button>().interactable = false;
     }
