@@ -46,6 +46,8 @@ public class FBAds : MonoBehaviour {
 	public void RequestBanner()
 	{
         fbBanner = false;
+        if (adView)
+            adView.Dispose();
         adView = new AdView("YOUR_BANNER_PLACEMENT_ID", AdSize.BANNER_HEIGHT_50);
 		adView.Register(gameObject);
         adView.AdViewDidLoad = delegate ()
@@ -89,6 +91,7 @@ public class FBAds : MonoBehaviour {
      
 	public void RequestInterstitial()
 	{
+		OnInterstitialDestroy();
 		interstitialAd = new InterstitialAd("YOUR_INTERSTITIAL_PLACEMENT_ID");
 		interstitialAd.Register(gameObject);
 
